@@ -1,0 +1,694 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using DataTable = System.Data.DataTable;
+using Object = System.Object;
+
+namespace WordTest
+{
+    public class ApplicationFileWatcher
+    {
+
+
+        public delegate void DocumentClosedEventHandler();
+
+        event DocumentClosedEventHandler DocumentClosedEvent;
+
+        bool m_isActive = false;
+
+        public event DocumentClosedEventHandler DocumentClosed
+        {
+            // Lock-free add. The delegate is rebuilt from a snapshot and stored only if the field
+            // still holds that snapshot; otherwise the loop retries with the value another thread
+            // wrote.
+            add
+            {
+                DocumentClosedEventHandler documentClosedEventHandler = DocumentClosedEvent;
+                DocumentClosedEventHandler documentClosedEventHandler2;
+                do
+                {
+                    documentClosedEventHandler2 = documentClosedEventHandler;
+                    DocumentClosedEventHandler value2 = (DocumentClosedEventHandler)Delegate.Combine(documentClosedEventHandler2, value);
+                    documentClosedEventHandler = Interlocked.CompareExchange(ref DocumentClosedEvent, value2, documentClosedEventHandler2);
+                }
+                while (documentClosedEventHandler != documentClosedEventHandler2);
+            }
+            // Lock-free remove. It uses the same compare-and-retry pattern as add.
+            remove
+            {
+                DocumentClosedEventHandler documentClosedEventHandler = DocumentClosedEvent;
+                DocumentClosedEventHandler documentClosedEventHandler2;
+                do
+                {
+                    documentClosedEventHandler2 = documentClosedEventHandler;
+                    DocumentClosedEventHandler value2 = (DocumentClosedEventHandler)Delegate.Remove(documentClosedEventHandler2, value);
+                    documentClosedEventHandler = Interlocked.CompareExchange(ref DocumentClosedEvent, value2, documentClosedEventHandler2);
+                }
+                while (documentClosedEventHandler != documentClosedEventHandler2);
+            }
+        }
+
+        private string m_Filename;
+
+        public string Filename
+        {
+            get
+            {
+                return m_Filename;
+            }
+            set
+            {
+                m_Filename = value;
+            }
+        }
+
+
+        private int m_ApplicationType;
+
+        public object ApplicationType
+        {
+            get
+            {
+                return m_ApplicationType;
+            }
+            set
+            {
+                // Any value convertible to an integer is accepted. The value 1 means Word, 2 means
+                // Excel, 3 means the reader, and 4 reuses the window names already set. A value
+                // that cannot be converted throws here.
+                m_ApplicationType = Conversions.ToInteger(value);
+            }
+        }
+
+        private string m_Applicationname;
+
+        public string Appname
+        {
+            get
+            {
+                return m_Applicationname;
+            }
+            set
+            {
+                m_Applicationname = value;
+            }
+        }
+
+
+
+        private string m_WindowNameDC;
+
+        public string WindowNameDC
+        {
+            get
+            {
+                return m_WindowNameDC;
+            }
+            set
+            {
+                m_WindowNameDC = value;
+            }
+        }
+
+        private string m_WindowName;
+
+        public string WindowName
+        {
+            get
+            {
+                return m_WindowName;
+            }
+            set
+            {
+                m_WindowName = value;
+            }
+        }
+
+        private string m_WindowNameKomp;
+
+        public string WindowNameKompatibilitaet
+        {
+            get
+            {
+                return m_WindowNameKomp;
+            }
+            set
+            {
+                m_WindowNameKomp = value;
+            }
+        }
+
+        private string m_WindowNamePreview;
+
+        public string WindowNamePreview
+        {
+            get
+            {
+                return m_WindowNamePreview;
+            }
+            set
+            {
+                m_WindowNamePreview = value;
+            }
+        }
+
+
+        // Größe des Strings windowname.
+        private const int STRING_BUFFER_LENGTH = 255;
+        private ArrayList WindowArray;
+
+        private System.Timers.Timer _MyTimer;
+        /// <summary>
+        /// Swapping the timer moves the TimerFired handler from the old instance to the new one.
+        /// The setter is synchronized so that two threads replacing the timer cannot leave the
+        /// handler on both.
+        /// </summary>
+        private System.Timers.Timer MyTimer
+        {
+            get
+            {
+                return _MyTimer;
+            }
+            [MethodImpl(MethodImplOptions.Synchronized)]
+            set
+            {
+                System.Timers.ElapsedEventHandler obj = this.TimerFired;
+                System.Timers.Timer myTimer = _MyTimer;
+                if (myTimer != null)
+                {
+                    myTimer.Elapsed -= obj;
+                }
+
+                _MyTimer = value;
+                myTimer = _MyTimer;
+                if (myTimer != null)
+                {
+                    myTimer.Elapsed += obj;
+                }
+            }
+        }
+
+        private List<string> Office2016Names;
+
+        public ApplicationFileWatcher()
+        {
+
+            WindowArray = new ArrayList();
+
+            MyTimer = new System.Timers.Timer(1000);
+            Office2016Names = new List<string>();
+
+
+        }
+
+        public ApplicationFileWatcher(int typ, string DocFileName)
+        {
+            WindowArray = new ArrayList();
+
+            MyTimer = new System.Timers.Timer(1000);
+            Office2016Names = new List<string>();
+        }
+
+        /// <summary>
+        /// Dispose only drops the window list. The timer keeps running, and a later tick would fail
+        /// on the null list.
+        /// </summary>
+        public void Dispose()
+        {
+            WindowArray = null;
+        }
+
+        public void Start()
+        {
+            // The MyTimer setter has already attached TimerFired. Each Start call adds it once
+            // more, so after n calls every tick runs TimerFired n+1 times.
+            MyTimer.Elapsed += new System.Timers.ElapsedEventHandler(this.TimerFired);
+            SetWindowName();
+            MyTimer.Start();
+        }
+
+        public void Stopp()
+        {
+            MyTimer.Stop();
+        }
+
+
+        /// <summary>
+        /// BringWindowToTop recomputes the expected titles and then looks for a top-level window by
+        /// exact title. ShowWindow command 9 restores the window if it is minimized. Nothing
+        /// happens if no window matches.
+        /// </summary>
+        public void BringWindowToTop()
+        {
+            SetWindowName();
+            int hWnd;
+            string lpClassName = null;
+            string str = WindowName;
+            // A null class name makes the lookup match by title only.
+            int num = Win32API.FindWindow(ref lpClassName, ref str);
+            WindowName = str;
+            hWnd = num;
+            if (hWnd != 0)
+            {
+                Win32API.SetForegroundWindow(hWnd);
+                Win32API.ShowWindow(hWnd, 9);
+            }
+        }
+
+        /// <summary>
+        /// Rescans the open windows and returns whether any window title exactly equals one of the
+        /// expected names. Only WindowName is checked without the 2016 mode.
+        /// </summary>
+        public bool doc_is_active()
+        {
+            WindowArray.Clear();
+            Search_List();
+            bool result = false;
+            int num;
+            if (!Globals.UseOffice2016)
+            {
+                int num2 = checked(WindowArray.Count - 1);
+                for (num = 0; num <= num2; num = checked(num + 1))
+                {
+                    if (Operators.ConditionalCompareObjectEqual(WindowArray[num], WindowName, false))
+                    {
+                        result = true;
+                        return result;
+                    }
+                }
+            }
+            if (Globals.UseOffice2016)
+            {
+                int num3 = checked(WindowArray.Count - 1);
+                for (num = 0; num <= num3; num = checked(num + 1))
+                {
+                    int num4 = checked(Office2016Names.Count - 1);
+                    for (int i = 0; i <= num4; i = checked(i + 1))
+                    {
+                        // Empty window titles are excluded, so an empty entry in Office2016Names
+                        // cannot match an untitled window.
+                        if (Conversions.ToBoolean(Operators.AndObject(Operators.CompareString(WindowArray[num].ToString(), "", false) != 0, Operators.CompareObjectEqual(WindowArray[num], Office2016Names[i], false))))
+                        {
+                            result = true;
+                            return result;
+                        }
+                    }
+                }
+                return result;
+            }
+            return result;
+        }
+
+
+        public void SetWindowName()
+        {
+            // The shared title table is filled only while it has no rows, so only the first
+            // watcher adds columns and templates. Every watcher afterwards reuses the same rows.
+            // Each "[Filename]" placeholder is later replaced by Filename.
+            if (Globals.office2010WatchFiles.Rows.Count == 0)
+            {
+                Globals.office2010WatchFiles.Columns.Add("Applikation");
+                Globals.office2010WatchFiles.Columns.Add("WindowName");
+                DataRow dataRow = Globals.office2010WatchFiles.NewRow();
+                dataRow[0] = ("Word");
+                dataRow[1] = ("[Filename] - Word");
+                Globals.office2010WatchFiles.Rows.Add(dataRow);
+                dataRow = Globals.office2010WatchFiles.NewRow();
+                dataRow[0] = ("Word");
+                dataRow[1] = ("[Filename] [Kompatibilitätsmodus] - Word");
+                Globals.office2010WatchFiles.Rows.Add(dataRow);
+                dataRow = Globals.office2010WatchFiles.NewRow();
+                dataRow[0] = ("Word");
+                dataRow[1] = ("[Filename] (Seitenansicht) - Wordd");
+                Globals.office2010WatchFiles.Rows.Add(dataRow);
+                dataRow = Globals.office2010WatchFiles.NewRow();
+                dataRow[0] = ("Word");
+                dataRow[1] = ("[Filename]");
+                Globals.office2010WatchFiles.Rows.Add(dataRow);
+                dataRow = Globals.office2010WatchFiles.NewRow();
+                dataRow[0] = ("Word");
+                dataRow[1] = ("[Filename] [Kompatibilitätsmodus]");
+                Globals.office2010WatchFiles.Rows.Add(dataRow);
+                dataRow = Globals.office2010WatchFiles.NewRow();
+                dataRow[0] = ("Word");
+                // This row is created but never added, so the template after it overwrites the
+                // variable.
+                dataRow[1] = ("[Filename] (Seitenansicht)");
+                dataRow = Globals.office2010WatchFiles.NewRow();
+                dataRow[0] = ("Word");
+                dataRow[1] = ("[Filename] - Kompatibilitätsmodus - Word");
+                Globals.office2010WatchFiles.Rows.Add(dataRow);
+                dataRow = Globals.office2010WatchFiles.NewRow();
+                dataRow[0] = ("Word");
+                dataRow[1] = ("[Filename]  -  [Kompatibilitätsmodus]");
+                Globals.office2010WatchFiles.Rows.Add(dataRow);
+                dataRow = Globals.office2010WatchFiles.NewRow();
+                dataRow[0] = ("Word");
+                dataRow[1] = ("[Filename]  -  [Kompatibilitätsmodus] - Word");
+                Globals.office2010WatchFiles.Rows.Add(dataRow);
+                dataRow = Globals.office2010WatchFiles.NewRow();
+                dataRow[0] = ("Word");
+                dataRow[1] = ("[Filename] - Kompatibilitätsmodus");
+                Globals.office2010WatchFiles.Rows.Add(dataRow);
+                dataRow = Globals.office2010WatchFiles.NewRow();
+                dataRow[0] = ("Word");
+                dataRow[1] = ("[Filename]  -  Kompatibilitätsmodus - Word");
+                Globals.office2010WatchFiles.Rows.Add(dataRow);
+
+            }
+
+
+
+            // Without the 2016 mode, each application gets fixed titles. TimerFired accepts a
+            // match on any of the four title variants.
+            if (!Globals.UseOffice2016)
+            {
+                object obj = ApplicationType;
+                bool flag = Operators.ConditionalCompareObjectEqual(obj, 1, false);
+                if (flag) {
+                    WindowName = Filename + " - Microsoft Word";
+                    WindowNameKompatibilitaet = Filename + " [Kompatibilitätsmodus] - Microsoft Word";
+                    WindowNamePreview = Filename + " (Seitenansicht) - Microsoft Word";
+                    WindowNameDC = Filename + " - DC";
+                }
+                else {
+                    flag = Operators.ConditionalCompareObjectEqual(obj, 2, false);
+                    if (flag) {
+                        WindowName = "Microsoft Excel - " + Filename;
+                        WindowNameKompatibilitaet = "Microsoft Excel - " + Filename + "  [Kompatibilitätsmodus]";
+                        // This overwrites the value assigned just above, so only this form is
+                        // matched for Excel.
+                        WindowNameKompatibilitaet = Filename + "  [Kompatibilitätsmodus] - Excel";
+                        WindowNamePreview = "Microsoft Excel - " + Filename;
+                        WindowNameDC = Filename ?? "";
+                    }
+                    else {
+                        flag = Operators.ConditionalCompareObjectEqual(obj, 3, false);
+                        if (flag) {
+                            WindowName = Filename + " - Adobe Reader";
+                            WindowNameKompatibilitaet = Filename + " - Adobe Reader";
+                            WindowNamePreview = Filename + " - Adobe Reader";
+                            WindowNameDC = Filename ?? "";
+
+
+                        }
+                        else {
+                            flag = Operators.ConditionalCompareObjectEqual(obj, 4, false);
+                            if (flag) {
+                                WindowName = WindowName;
+                                WindowNamePreview = WindowNamePreview;
+                                WindowNameDC = Filename ?? "";
+                            }
+                        }
+                    }
+                }
+            }
+
+            // In 2016 mode, the templates from the table are expanded into Office2016Names. The
+            // list is never cleared, so every call to Start or BringWindowToTop appends the same
+            // names again. Extra copies only lengthen the scan.
+            if (Globals.UseOffice2016) {
+                foreach (DataRow dataRow1 in Globals.office2010WatchFiles.Rows) {
+                    object obj2 = ApplicationType;
+                    bool flag2 = Operators.ConditionalCompareObjectEqual(obj2, 1, false);
+                    if (flag2) {
+                        // The column is looked up as "applikation", while it was created as
+                        // "Applikation". DataRow column lookup by name falls back to a
+                        // case-insensitive match.
+                        if (Operators.ConditionalCompareObjectEqual(dataRow1["applikation"], "Word", false))
+                            Office2016Names.Add(dataRow1["WindowName"].ToString().Replace("[Filename]", Filename));
+                    }
+                    else {
+                        flag2 = Operators.ConditionalCompareObjectEqual(obj2, 2, false);
+                        if (flag2) {
+                            if (Operators.ConditionalCompareObjectEqual(dataRow1["applikation"], "Excel", false))
+                                Office2016Names.Add(dataRow1["WindowName"].ToString().Replace("[Filename]", Filename));
+                        }
+                        else {
+                            flag2 = Operators.ConditionalCompareObjectEqual(obj2, 3, false);
+                            if (flag2) {
+                                if (Operators.ConditionalCompareObjectEqual(dataRow1["applikation"], "Adobe", false))
+                                    Office2016Names.Add(dataRow1["WindowName"].ToString().Replace("[Filename]", Filename));
+                            }
+                            else
+                                Office2016Names.Add(dataRow1["WindowName"].ToString().Replace("[Filename]", Filename));
+                        }
+                    }
+                }
+            }
+        }
+
+        public string getWindowName()
+        {
+            return WindowName;
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoOptimization | MethodImplOptions.NoInlining)]
+        public void TimerFired(object sender, System.Timers.ElapsedEventArgs e)
+        {
+
+            // The timer is stopped for the duration of each tick so that a slow scan, for example
+            // one with debug logging, does not overlap the next Elapsed event. Every path that
+            // finds the document calls Start again at the end.
+            MyTimer.Stop();
+            bool DocFound = false;
+            int z;
+
+
+
+            int ix = 0;
+            WindowArray.Clear();
+            Search_List();
+            try {
+                // Debug output goes to file number 7. An open failure is swallowed, so later
+                // writes to 7 fail, and those failures are caught as well.
+                if (Globals.Office2016Debug)
+                    FileSystem.FileOpen(7, "h:\\office2016Windowlist.txt", OpenMode.Append);
+            }
+            catch (Exception ex2) {
+                ProjectData.SetProjectError(ex2);
+                ProjectData.ClearProjectError();
+            }
+            try {
+
+                int num = checked(WindowArray.Count - 1);
+                for (z = 0; z <= num; z = checked(z + 1))
+                {
+                    if (!Globals.UseOffice2016)
+                    {
+                        if (Operators.ConditionalCompareObjectEqual(WindowArray[z], WindowName, false))
+                            DocFound = true;
+                        if (Operators.ConditionalCompareObjectEqual(WindowArray[z], WindowNamePreview, false))
+                            DocFound = true;
+                        if (Operators.ConditionalCompareObjectEqual(WindowArray[z], WindowNameDC, false))
+                            DocFound = true;
+                        if (Operators.ConditionalCompareObjectEqual(WindowArray[z], WindowNameKompatibilitaet, false))
+                            DocFound = true;
+                    }
+                    if (Globals.Office2016Debug)
+                        FileSystem.WriteLine(7, new object[]
+                        {
+                        "EDOKA:-----------------------------------------------"
+                        });
+                    if (Globals.UseOffice2016)
+                    {
+                        int num2 = checked(Office2016Names.Count - 1);
+                        for (ix = 0; ix <= num2; ix = checked(ix + 1))
+                        {
+                            if (Globals.Office2016Debug)
+                                FileSystem.WriteLine(7, new object[]
+                                {
+                                "EDOKA:" + Office2016Names[ix].ToString() + " - " +
+                                Office2016Names.Count.ToString()
+                                });
+                            // An empty title never counts as a match, because many system windows
+                            // have no title. The inner loop stops at the first hit, and the check
+                            // after it ends the window loop as well.
+                            if (Conversions.ToBoolean(Operators.AndObject(Operators.CompareString(WindowArray[z].ToString(), "", false) != 0, Operators.CompareObjectEqual(WindowArray[z], Office2016Names[ix], false))))
+                            {
+                                DocFound = true;
+                                if (Globals.Office2016Debug)
+                                    FileSystem.WriteLine(7, new object[]
+                                    {
+                                    "--->DocFound:" + WindowArray[z].ToString() + "/" + Office2016Names[ix]
+                                    });
+                                break;
+                            }
+                        }
+                        if (DocFound)
+                            break;
+
+                    }
+                    try
+                    {
+                        if (Globals.Office2016Debug)
+                            FileSystem.WriteLine(7, new object[]
+                            {
+                            WindowArray[z]
+                            });
+                    }
+                    catch (Exception ex2) {
+                        ProjectData.SetProjectError(ex2);
+                        ProjectData.ClearProjectError();
+                    }
+
+                }
+            }
+
+
+            catch (Exception ex4)
+            {
+                ProjectData.SetProjectError(ex4);
+                Exception ex3 = ex4;
+                ProjectData.ClearProjectError();
+            }
+
+            if (DocFound)
+                Write_Log("Dok in Win-List");
+
+            if (Globals.Office2016Debug)
+            {
+                try {
+
+                    // The loop pumps messages 100,000 times before closing the debug file.
+                    z = 1;
+                    do
+                    {
+                        Application.DoEvents();
+                        z = checked(z + 1);
+                    }
+                    while (z <= 100000);
+                    FileSystem.FileClose(new int[]
+                    {
+                    7
+                    });
+                }
+                catch (Exception ex2) {
+                    ProjectData.SetProjectError(ex2);
+                    ProjectData.ClearProjectError();
+                }
+            }
+
+
+            // A document missing from the window list still counts as open while its lock file
+            // exists. This keeps the watcher from signalling "closed" while the editor shows no
+            // matching title, such as during a window switch.
+            if (!DocFound) {
+                // The lock file name is built by dropping the first two characters of Filename and
+                // prefixing "~$". For example, Filename "ab1234.docx" gives "~$1234.docx" in that
+                // folder. If Filename is shorter than two characters, the length passed to
+                // Strings.Right goes negative and an exception is raised here, outside any try
+                // block.
+                string LockFilename = "h:\\tssettings\\edoka\\~$" + Strings.Right(Filename, checked(Strings.Len(Filename) - 2));
+                FileInfo file = new FileInfo(LockFilename);
+                if (file.Exists)
+                    DocFound = true;
+
+                if (!DocFound) {
+                    // The timer stays stopped from here on. It only restarts when the document is
+                    // found, so DocumentClosed fires at most once per Start.
+                    MyTimer.Stop();
+                    GC.Collect();
+                    GC.WaitForPendingFinalizers();
+                    GC.Collect();
+                    GC.WaitForPendingFinalizers();
+
+                    
+                    // The handler is copied to a local first, so a handler removed on another
+                    // thread between the null check and the call cannot cause a null reference.
+                    DocumentClosedEventHandler documentClosedEvent = DocumentClosedEvent;
+                    if (documentClosedEvent != null) {
+                        documentClosedEvent.Invoke();
+                    }
+
+                }
+                else
+                    MyTimer.Start();
+            }
+            else
+                MyTimer.Start();
+            // The value is local and reset each tick, so found state never carries over between
+            // ticks.
+            DocFound = false;
+
+        }
+
+        private void Search_List() {
+            Win32API.EnumWindowsDllImport(FillActiveWindowsList, 0);
+        }
+
+        // Callback für EnumWindows-Aufruf.
+        public bool FillActiveWindowsList(int hWnd, int lParam)
+        {
+            // Window titles longer than 255 characters are cut off, so they can never equal a
+            // longer expected name.
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(STRING_BUFFER_LENGTH);
+            Win32API.GetWindowText(hWnd, sb, STRING_BUFFER_LENGTH);
+
+            if (ProcessIsActiveWindow(hWnd))
+                WindowArray.Add(sb.ToString());
+
+            // Returning true keeps the enumeration going over all top-level windows.
+            return true;
+
+        }
+
+        public bool ProcessIsActiveWindow(int hWnd)
+        {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(STRING_BUFFER_LENGTH);
+            Win32API.GetWindowText(hWnd, sb, STRING_BUFFER_LENGTH);
+
+            // This result is overwritten below, so every enumerated window, whether visible or
+            // hidden, ends up in WindowArray.
+            bool result = Win32API.GetWindow(hWnd, 4) != 0;
+            int num = Win32API.GetWindowLong(hWnd, -20);
+            result = true;
+            return result;
+        }
+
+        [MethodImpl(MethodImplOptions.NoOptimization | MethodImplOptions.NoInlining)]
+        public void open_log()
+        {
+            FileSystem.FileOpen(1, "h:\\tssettings\\wordtest_log.txt", OpenMode.Append);
+        }
+
+        [MethodImpl(MethodImplOptions.NoOptimization | MethodImplOptions.NoInlining)]
+        void Close_Log()
+        {
+
+            FileSystem.FileClose(new int[]
+            {
+                1
+            });
+        }
+
+        /// <summary>
+        /// Each entry opens and closes file number 1, so the log is flushed per line. A concurrent
+        /// user of number 1 would collide.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoOptimization | MethodImplOptions.NoInlining)]
+        void Write_Log(string sin)
+        {
+            open_log();
+            FileSystem.WriteLine(1, new object[]
+            {
+                DateAndTime.Now.ToShortDateString() + ":" + DateAndTime.Now.ToShortTimeString() + " - " + Filename +
+                " : " + sin
+            });
+            Close_Log();
+        }
+
+
+
+
+    }
+
+}

@@ -1,0 +1,34 @@
+#region Using directives
+
+using System;
+
+#endregion
+
+namespace App.Flags
+{
+	internal partial class FlagSet : EditorBase
+	{
+		private void RemoveParallelEntry(int[] values, int[] parallelValues, int index, int count)
+		{
+			// Stopping below count - 1 keeps i + 1 inside the used range.
+			for (int i = index + 1; i < count - 1; i++)
+			{
+				values[i] = values[i + 1];
+				parallelValues[i] = parallelValues[i + 1];
+			}
+		}
+
+		private void InsertChar(char[] buffer, int position, char character)
+		{
+			uint num = strlen(buffer);
+			// Starting at the terminator's index shifts it right too, so the buffer needs one
+			// spare slot past it.
+			for (uint num2 = num; num2 > position; num2--)
+			{
+				buffer[num2] = buffer[num2 - 1];
+			}
+
+			buffer[position] = character;
+		}
+	}
+}

@@ -1,0 +1,112 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace App
+{
+	internal class BitBuffer
+	{
+		public string extraBits;
+
+		public string lastChunk;
+
+		public string bits;
+
+		/// <summary>
+		/// Appends the lowest `bits` bits of valueI, most significant first, one character per bit.
+		/// </summary>
+		public void addBits(int valueI, int bits)
+		{
+			int num = bits - 1;
+			while (num >= 0)
+			{
+				int num2 = (int)Math.Pow(2.0, (double)num);
+				if ((valueI & num2) == 0)
+				{
+					this.bits += H.A(1);
+				}
+				else
+				{
+					this.bits += H.A(93);
+				}
+				num--;
+			}
+		}
+
+		public int getLength()
+		{
+			if (this.bits == null)
+			{
+				return 0;
+			}
+			return this.bits.Length;
+		}
+
+		/// <summary>
+		/// Takes bits from the front of the buffer. If fewer bits remain than requested, the chunk
+		/// is padded to the requested width and the buffer is left empty. A null buffer yields 1.
+		/// </summary>
+		public int getAndRemoveBits(int bits)
+		{
+			if (this.bits == null)
+			{
+				return 1;
+			}
+			if (bits >= this.bits.Length)
+			{
+				this.lastChunk = (string)this.bits.Clone();
+				this.bits = "";
+				while (this.lastChunk.Length < bits)
+				{
+					this.lastChunk += H.A(93);
+				}
+				return BitsToInt();
+			}
+			this.lastChunk = this.bits.Substring(0, bits);
+			this.bits = this.bits.Substring(bits, this.bits.Length - bits);
+			return BitsToInt();
+		}
+
+		/// <summary>
+		/// Takes bits from the end of the buffer, with no padding. A request for more bits than
+		/// remain returns everything left. A null buffer yields 0.
+		/// </summary>
+		public int getAndRemoveBitsFILO(int bits)
+		{
+			if (this.bits == null)
+			{
+				return 0;
+			}
+			if (bits < this.bits.Length)
+			{
+				this.lastChunk = this.bits.Substring(this.bits.Length - bits, bits);
+				this.bits = this.bits.Substring(0, this.bits.Length - bits);
+			}
+			else
+			{
+				this.lastChunk = (string)this.bits.Clone();
+				this.bits = "";
+			}
+			return BitsToInt();
+		}
+
+		/// <summary>
+		/// Subtracts 48 from each character code, so every stored character is treated as a decimal
+		/// digit. Built most significant first, "101" gives 5.
+		/// </summary>
+		public int BitsToInt()
+		{
+			char[] array = this.lastChunk.ToCharArray();
+			int num = 0;
+			for (int i = 0; i < this.lastChunk.Length; i++)
+			{
+				num = 2 * num + array[i] - 48;
+			}
+			return num;
+		}
+
+		public void Init()
+		{
+			bits = "";
+		}
+	}
+}
