@@ -22,11 +22,11 @@ namespace App
 				int num2 = (int)Math.Pow(2.0, (double)num);
 				if ((valueI & num2) == 0)
 				{
-					this.bits += H.A(1);
+					this.bits += App.Flags.StringTable.ReadString(1);
 				}
 				else
 				{
-					this.bits += H.A(93);
+					this.bits += App.Flags.StringTable.ReadString(93);
 				}
 				num--;
 			}
@@ -57,7 +57,7 @@ namespace App
 				this.bits = "";
 				while (this.lastChunk.Length < bits)
 				{
-					this.lastChunk += H.A(93);
+					this.lastChunk += App.Flags.StringTable.ReadString(93);
 				}
 				return BitsToInt();
 			}

@@ -172,7 +172,7 @@ namespace App.Flags
 		/// column top to bottom, the bottom row right to left, and the left column bottom to top.
 		/// Bits are taken from the front of the stream one at a time.
 		/// </summary>
-		public void placeModeMessage(BitStream bs, bool compact)
+		public void placeModeMessage(BitBuffer bs, bool compact)
 		{
 			int num = 6;
 			int num2 = bs.getLength() / 4;
@@ -266,7 +266,7 @@ namespace App.Flags
 		/// starts just outside the orientation marks and continues until the top edge minY is
 		/// passed. Bits come from the end of the stream (FILO).
 		/// </summary>
-		public void placeDominos(BitStream bs, bool compact)
+		public void placeDominos(BitBuffer bs, bool compact)
 		{
 			int num = 6;
 			if (compact)

@@ -15,7 +15,7 @@ namespace App.Flags
 			{
 				Assembly assembly = Assembly.GetExecutingAssembly();
 				Stream stream = assembly.GetManifestResourceStream(assembly.GetName().Name + assembly.GetName().Name);
-				StringTable.PackedData = ResourceDecompressor.Decompress(stream);
+				StringTable.PackedData = PayloadDecoder.DecodePayload(stream);
 			}
 		}
 

@@ -6,7 +6,7 @@ using System.Web.UI;
 
 namespace App.Flags
 {
-    internal partial class BufferShifter : BufferBase
+    internal partial class BufferShifter : EditorBase
     {
         private void ShiftPairsLeft(int[] first, int[] second, int start, int end)
         {

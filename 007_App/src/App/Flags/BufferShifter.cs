@@ -2,7 +2,7 @@ using System;
 
 namespace App.Flags
 {
-	internal partial class BufferShifter : BufferBase
+	internal partial class BufferShifter : EditorBase
 	{
 		/// <summary>
 		/// Each constant is a distinct power of two, so the six can be combined in one int.
