@@ -3,4 +3,4 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build Project.slnx
-xvfb-run -a dotnet test tests/Tests.csproj --no-build
+MONO_IOMAP=all xvfb-run -a dotnet test tests/Tests.csproj --no-build

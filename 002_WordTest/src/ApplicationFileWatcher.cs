@@ -227,9 +227,7 @@ namespace WordTest
 
         public void Start()
         {
-            // The MyTimer setter has already attached TimerFired. Each Start call adds it once
-            // more, so after n calls every tick runs TimerFired n+1 times.
-            MyTimer.Elapsed += new System.Timers.ElapsedEventHandler(this.TimerFired);
+            // The MyTimer setter has already attached TimerFired.
             SetWindowName();
             MyTimer.Start();
         }
@@ -326,7 +324,7 @@ namespace WordTest
                 Globals.office2010WatchFiles.Rows.Add(dataRow);
                 dataRow = Globals.office2010WatchFiles.NewRow();
                 dataRow[0] = ("Word");
-                dataRow[1] = ("[Filename] (Seitenansicht) - Wordd");
+                dataRow[1] = ("[Filename] (Seitenansicht) - Word");
                 Globals.office2010WatchFiles.Rows.Add(dataRow);
                 dataRow = Globals.office2010WatchFiles.NewRow();
                 dataRow[0] = ("Word");
