@@ -151,6 +151,58 @@ namespace Microsoft.Office.Interop.Word
             File.WriteAllBytes(FullName, stream.ToArray());
         }
 
+        /// <summary>
+        /// Writes the document's text as a PDF, paragraph by paragraph, in its plainest form.
+        /// </summary>
+        public void ExportAsFixedFormat(string OutputFileName, WdExportFormat ExportFormat, bool OpenAfterExport = false,
+            WdExportOptimizeFor OptimizeFor = WdExportOptimizeFor.wdExportOptimizeForPrint, WdExportRange Range = WdExportRange.wdExportAllDocument,
+            int From = 1, int To = 1, WdExportItem Item = WdExportItem.wdExportDocumentContent, bool IncludeDocProps = false, bool KeepIRM = true,
+            WdExportCreateBookmarks CreateBookmarks = WdExportCreateBookmarks.wdExportCreateNoBookmarks, bool DocStructureTags = true,
+            bool BitmapMissingFonts = true, bool UseISO19005_1 = false)
+        {
+            Stubs.Fonts.Use();
+            var pdf = new PdfSharp.Pdf.PdfDocument();
+            var font = new PdfSharp.Drawing.XFont("DejaVu Sans", 11);
+            const double margin = 56, lineHeight = 15;
+            PdfSharp.Drawing.XGraphics graphics = null;
+            double y = 0, width = 0, bottom = 0;
+            foreach (WordML.Paragraph paragraph in Package.MainDocumentPart.Document.Body.Descendants<WordML.Paragraph>())
+            {
+                string line = "";
+                foreach (string word in paragraph.InnerText.Split(' '))
+                {
+                    if (graphics == null || y > bottom)
+                    {
+                        graphics?.Dispose();
+                        PdfSharp.Pdf.PdfPage page = pdf.AddPage();
+                        graphics = PdfSharp.Drawing.XGraphics.FromPdfPage(page);
+                        width = page.Width.Point - 2 * margin;
+                        bottom = page.Height.Point - margin;
+                        y = margin;
+                    }
+                    string longer = line == "" ? word : line + " " + word;
+                    if (line != "" && graphics.MeasureString(longer, font).Width > width)
+                    {
+                        graphics.DrawString(line, font, PdfSharp.Drawing.XBrushes.Black, margin, y);
+                        y += lineHeight;
+                        longer = word;
+                    }
+                    line = longer;
+                }
+                if (graphics != null)
+                {
+                    graphics.DrawString(line, font, PdfSharp.Drawing.XBrushes.Black, margin, y);
+                    y += lineHeight;
+                }
+            }
+            graphics?.Dispose();
+            if (pdf.PageCount == 0)
+            {
+                pdf.AddPage();
+            }
+            pdf.Save(OutputFileName);
+        }
+
         public void Close(object SaveChanges = null, object OriginalFormat = null, object RouteDocument = null)
         {
             if (Package == null)
@@ -183,4 +235,14 @@ namespace Microsoft.Office.Interop.Word
             }
         }
     }
+
+    public enum WdExportFormat { wdExportFormatPDF = 17, wdExportFormatXPS = 18 }
+
+    public enum WdExportOptimizeFor { wdExportOptimizeForPrint = 0, wdExportOptimizeForOnScreen = 1 }
+
+    public enum WdExportRange { wdExportAllDocument = 0, wdExportSelection = 1, wdExportCurrentPage = 2, wdExportFromTo = 3 }
+
+    public enum WdExportItem { wdExportDocumentContent = 0, wdExportDocumentWithMarkup = 7 }
+
+    public enum WdExportCreateBookmarks { wdExportCreateNoBookmarks = 0, wdExportCreateHeadingBookmarks = 1, wdExportCreateWordBookmarks = 2 }
 }
