@@ -582,10 +582,8 @@ namespace Versandstrasse
                 if (matchesPosition[page].Count > 0)
                 {
                     MultipleSplit.ImportPage(inputDoc, page);
-                    // ImportPageRange takes a start and an end index. Here the end is Count -
-                    // (page + 1), which is the last index only when the match is on the first
-                    // page.
-                    singlepagedocument.ImportPageRange(inputDoc, page + 1, inputDoc.Pages.Count - (page + 1));
+                    // ImportPageRange takes a start and an end index: every page after the match.
+                    singlepagedocument.ImportPageRange(inputDoc, page + 1, inputDoc.Pages.Count - 1);
                 }
 
             }
@@ -1017,6 +1015,9 @@ namespace Versandstrasse
             zusammen = txt;
             var bmp = new System.Drawing.Bitmap(width, height);
             var graphics = System.Drawing.Graphics.FromImage(bmp);
+            // GDI+ gives a new bitmap the screen's resolution, which RotateImage copies; Mono's
+            // libgdiplus leaves it at 0.
+            bmp.SetResolution(graphics.DpiX, graphics.DpiY);
             var font = new System.Drawing.Font(fontName, fontSize);
             var position = new System.Drawing.PointF(0, 0);
             var color = new System.Drawing.SolidBrush(foreColor);
