@@ -120,13 +120,12 @@ namespace Microsoft.Office.Interop.Excel
     public class Workbook : _Workbook
     {
         private readonly Application application;
-        private readonly MemoryStream stream;
 
         internal Workbook(Application application, string fullName)
         {
             this.application = application;
             FullName = fullName;
-            stream = new MemoryStream();
+            var stream = new MemoryStream();
             byte[] bytes = File.ReadAllBytes(fullName);
             stream.Write(bytes, 0, bytes.Length);
             Book = SpreadsheetDocument.Open(stream, true);
@@ -148,8 +147,8 @@ namespace Microsoft.Office.Interop.Excel
 
         public void Save()
         {
-            Book.Save();
-            File.WriteAllBytes(FullName, stream.ToArray());
+            // A copy written whole: the package in memory is only complete once it is closed.
+            Book.Clone(FullName).Dispose();
         }
 
         public void Close(object SaveChanges = null, object Filename = null, object RouteWorkbook = null)

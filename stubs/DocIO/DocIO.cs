@@ -1,0 +1,257 @@
+// Stand-in for the vendor word-document library (Syncfusion.DocIO, Syncfusion.DocIO.DLS), which is
+// not served: a small working replacement with the members the signature code calls, on
+// DocumentFormat.OpenXml, plus opening and saving a .docx. A shape that frames a picture is kept in
+// the .docx as that picture, anchored to the shape's paragraph with the shape's name, size,
+// position and wrapping.
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using DocumentFormat.OpenXml.Packaging;
+using WordML = DocumentFormat.OpenXml.Wordprocessing;
+
+namespace Syncfusion.DocIO
+{
+    public enum LineDashing { Solid, Dash, Dot }
+}
+
+namespace Syncfusion.DocIO.DLS
+{
+    public enum AutoShapeType { Rectangle }
+
+    public enum TextWrappingStyle { Inline, Square, InFrontOfText, Behind }
+
+    public class WordDocument
+    {
+        internal readonly WordprocessingDocument Package;
+        internal readonly List<Shape> Shapes = new List<Shape>();
+
+        /// <summary>Opens a .docx.</summary>
+        public WordDocument(string fileName)
+        {
+            byte[] bytes = File.ReadAllBytes(fileName);
+            var stream = new MemoryStream();
+            stream.Write(bytes, 0, bytes.Length);
+            Package = WordprocessingDocument.Open(stream, true);
+        }
+
+        public BookmarkCollection Bookmarks => new BookmarkCollection(this);
+
+        /// <summary>Saves the document as a .docx, with the shapes placed since the last save.</summary>
+        public void Save(string fileName)
+        {
+            MainDocumentPart main = Package.MainDocumentPart;
+            foreach (Shape shape in Shapes.Where(s => s.Picture != null))
+            {
+                var image = new MemoryStream();
+                shape.Picture.Image.Save(image, ImageFormat.Png);
+                Stubs.Anchors.Add(main, shape.Paragraph, image.ToArray(), shape.Name, shape.HorizontalPosition, shape.VerticalPosition,
+                    shape.Width, shape.Height, shape.WrapFormat.TextWrappingStyle == TextWrappingStyle.Behind);
+            }
+            Shapes.Clear();
+            // A copy written whole: the package in memory is only complete once it is closed.
+            Package.Clone(fileName).Dispose();
+        }
+    }
+
+    public class BookmarkCollection : IEnumerable
+    {
+        private readonly WordDocument document;
+
+        internal BookmarkCollection(WordDocument document)
+        {
+            this.document = document;
+        }
+
+        private IEnumerable<Bookmark> All => document.Package.MainDocumentPart.Document.Body.Descendants<WordML.BookmarkStart>()
+            .Where(b => b.Name != "_GoBack").Select(b => new Bookmark(document, b));
+
+        /// <summary>The bookmark of that name, or null.</summary>
+        public Bookmark this[string name] => All.FirstOrDefault(b => string.Equals(b.Name, name, System.StringComparison.OrdinalIgnoreCase));
+
+        public IEnumerator GetEnumerator() => All.GetEnumerator();
+    }
+
+    public class Bookmark
+    {
+        private readonly WordML.BookmarkStart start;
+
+        internal Bookmark(WordDocument document, WordML.BookmarkStart start)
+        {
+            this.start = start;
+            BookmarkStart = new BookmarkStart(document, start);
+        }
+
+        public string Name => start.Name;
+
+        public BookmarkStart BookmarkStart { get; }
+    }
+
+    public class ParagraphItem
+    {
+        private readonly WordDocument document;
+        private readonly DocumentFormat.OpenXml.OpenXmlElement element;
+
+        internal ParagraphItem(WordDocument document, DocumentFormat.OpenXml.OpenXmlElement element)
+        {
+            this.document = document;
+            this.element = element;
+        }
+
+        public WParagraph OwnerParagraph => new WParagraph(document,
+            element.Ancestors<WordML.Paragraph>().FirstOrDefault() ?? element.ElementsAfter().OfType<WordML.Paragraph>().First());
+    }
+
+    public class BookmarkStart : ParagraphItem
+    {
+        internal BookmarkStart(WordDocument document, WordML.BookmarkStart start) : base(document, start)
+        {
+        }
+    }
+
+    public interface IWParagraph
+    {
+        IWPicture AppendPicture(Image image);
+    }
+
+    public interface IWPicture
+    {
+        float Width { get; set; }
+        float Height { get; set; }
+    }
+
+    public class WPicture : IWPicture
+    {
+        internal WPicture(Image image)
+        {
+            Image = image;
+            Width = image.Width * 72f / 96f;
+            Height = image.Height * 72f / 96f;
+        }
+
+        internal Image Image { get; }
+
+        public float Width { get; set; }
+
+        public float Height { get; set; }
+    }
+
+    public class WParagraph
+    {
+        private readonly WordDocument document;
+        private readonly WordML.Paragraph paragraph;
+
+        internal WParagraph(WordDocument document, WordML.Paragraph paragraph)
+        {
+            this.document = document;
+            this.paragraph = paragraph;
+        }
+
+        /// <summary>A shape width by height, anchored to this paragraph.</summary>
+        public Shape AppendShape(AutoShapeType autoShapeType, float width, float height)
+        {
+            var shape = new Shape(paragraph, width, height);
+            document.Shapes.Add(shape);
+            return shape;
+        }
+    }
+
+    public class Shape
+    {
+        internal readonly WordML.Paragraph Paragraph;
+
+        internal Shape(WordML.Paragraph paragraph, float width, float height)
+        {
+            Paragraph = paragraph;
+            Width = width;
+            Height = height;
+            TextBody = new WTextBody(this);
+        }
+
+        internal WPicture Picture { get; set; }
+
+        internal float Width { get; }
+
+        internal float Height { get; }
+
+        public string Name { get; set; } = "";
+
+        public float VerticalPosition { get; set; }
+
+        public float HorizontalPosition { get; set; }
+
+        public TextFrame TextFrame { get; } = new TextFrame();
+
+        public WTextBody TextBody { get; }
+
+        public WrapFormat WrapFormat { get; } = new WrapFormat();
+
+        public LineFormat LineFormat { get; } = new LineFormat();
+    }
+
+    public class WTextBody
+    {
+        private readonly Shape shape;
+
+        internal WTextBody(Shape shape)
+        {
+            this.shape = shape;
+        }
+
+        /// <summary>A paragraph inside the shape; a picture appended to it is what the shape shows.</summary>
+        public IWParagraph AddParagraph() => new ShapeParagraph(shape);
+
+        private class ShapeParagraph : IWParagraph
+        {
+            private readonly Shape shape;
+
+            internal ShapeParagraph(Shape shape)
+            {
+                this.shape = shape;
+            }
+
+            public IWPicture AppendPicture(Image image)
+            {
+                shape.Picture = new WPicture(image);
+                return shape.Picture;
+            }
+        }
+    }
+
+    public class TextFrame
+    {
+        public Margins InternalMargin { get; } = new Margins();
+    }
+
+    public class Margins
+    {
+        public float Top { get; set; }
+        public float Left { get; set; }
+        public float Bottom { get; set; }
+        public float Right { get; set; }
+    }
+
+    public class WrapFormat
+    {
+        public TextWrappingStyle TextWrappingStyle { get; set; } = TextWrappingStyle.InFrontOfText;
+
+        public bool AllowOverlap { get; set; }
+    }
+
+    public class LineFormat
+    {
+        public LineDashing DashStyle { get; set; }
+
+        public Color Color { get; set; }
+    }
+
+    /// <summary>Moves through a document's bookmarks.</summary>
+    public class BookmarksNavigator
+    {
+        public BookmarksNavigator(WordDocument document)
+        {
+        }
+    }
+}
