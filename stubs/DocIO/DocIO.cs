@@ -2,7 +2,8 @@
 // not served: a small working replacement with the members the signature code calls, on
 // DocumentFormat.OpenXml, plus opening and saving a .docx. A shape that frames a picture is kept in
 // the .docx as that picture, anchored to the shape's paragraph with the shape's name, size,
-// position and wrapping.
+// position and wrapping. As no licence is ever accepted, every document it saves says in its
+// header, on each page, that it was made without a licence.
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
@@ -51,6 +52,15 @@ namespace Syncfusion.DocIO.DLS
                     shape.Width, shape.Height, shape.WrapFormat.TextWrappingStyle == TextWrappingStyle.Behind);
             }
             Shapes.Clear();
+            if (!main.HeaderParts.Any(h => h.Header.InnerText.Contains(Licensing.SyncfusionLicenseProvider.Note)))
+            {
+                HeaderPart header = main.AddNewPart<HeaderPart>();
+                header.Header = new WordML.Header(new WordML.Paragraph(new WordML.Run(new WordML.Text(Licensing.SyncfusionLicenseProvider.Note))));
+                WordML.Body body = main.Document.Body;
+                WordML.SectionProperties section = body.Elements<WordML.SectionProperties>().LastOrDefault() ?? body.AppendChild(new WordML.SectionProperties());
+                section.RemoveAllChildren<WordML.HeaderReference>();
+                section.PrependChild(new WordML.HeaderReference { Type = WordML.HeaderFooterValues.Default, Id = main.GetIdOfPart(header) });
+            }
             // A copy written whole: the package in memory is only complete once it is closed.
             Package.Clone(fileName).Dispose();
         }
