@@ -129,7 +129,7 @@ namespace Microsoft.Office.Interop.Word
         }
 
         /// <summary>The open .docx package.</summary>
-        public WordprocessingDocument Package { get; private set; }
+        internal WordprocessingDocument Package { get; private set; }
 
         public string FullName { get; private set; }
 
@@ -415,9 +415,12 @@ namespace Microsoft.Office.Interop.Word
         {
             var body = document.Package.MainDocumentPart.Document.Body;
             var paragraph = (Anchor as Range)?.Paragraph ?? body.Elements<WordML.Paragraph>().FirstOrDefault() ?? body.AppendChild(new WordML.Paragraph());
-            System.Drawing.Image image = System.Drawing.Image.FromFile(FileName);
-            float w = Width == null ? image.Width * 72f / 96f : Convert.ToSingle(Width);
-            float h = Height == null ? image.Height * 72f / 96f : Convert.ToSingle(Height);
+            float w, h;
+            using (System.Drawing.Image image = System.Drawing.Image.FromFile(FileName))
+            {
+                w = Width == null ? image.Width * 72f / 96f : Convert.ToSingle(Width);
+                h = Height == null ? image.Height * 72f / 96f : Convert.ToSingle(Height);
+            }
             return new Shape(Stubs.Anchors.Add(document.Package.MainDocumentPart, paragraph, File.ReadAllBytes(FileName), "Picture " + (Count + 1),
                 Convert.ToSingle(Left ?? 0), Convert.ToSingle(Top ?? 0), w, h, false));
         }
