@@ -2,8 +2,8 @@
 // not served: a small working replacement with the members the signature code calls, on
 // DocumentFormat.OpenXml, plus opening and saving a .docx. A shape that frames a picture is kept in
 // the .docx as that picture, anchored to the shape's paragraph with the shape's name, size,
-// position and wrapping. As no licence is ever accepted, every document it saves says in its
-// header, on each page, that it was made without a licence.
+// position and wrapping. As no licence is ever accepted, every document it saves says in each
+// header of each section, beside what the header holds, that it was made without a licence.
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
@@ -52,17 +52,57 @@ namespace Syncfusion.DocIO.DLS
                     shape.Width, shape.Height, shape.WrapFormat.TextWrappingStyle == TextWrappingStyle.Behind);
             }
             Shapes.Clear();
-            if (!main.HeaderParts.Any(h => h.Header.InnerText.Contains(Licensing.SyncfusionLicenseProvider.Note)))
-            {
-                HeaderPart header = main.AddNewPart<HeaderPart>();
-                header.Header = new WordML.Header(new WordML.Paragraph(new WordML.Run(new WordML.Text(Licensing.SyncfusionLicenseProvider.Note))));
-                WordML.Body body = main.Document.Body;
-                WordML.SectionProperties section = body.Elements<WordML.SectionProperties>().LastOrDefault() ?? body.AppendChild(new WordML.SectionProperties());
-                section.RemoveAllChildren<WordML.HeaderReference>();
-                section.PrependChild(new WordML.HeaderReference { Type = WordML.HeaderFooterValues.Default, Id = main.GetIdOfPart(header) });
-            }
+            AddNote(main);
             // A copy written whole: the package in memory is only complete once it is closed.
             Package.Clone(fileName).Dispose();
+        }
+
+        /// <summary>
+        /// Puts the licence note beside what each header of each section holds. A default, first-page
+        /// or even-page header that a section shows and neither has nor takes from a section before
+        /// is added, with the note alone.
+        /// </summary>
+        private static void AddNote(MainDocumentPart main)
+        {
+            string note = Licensing.SyncfusionLicenseProvider.Note;
+            WordML.Body body = main.Document.Body;
+            if (!body.Elements<WordML.SectionProperties>().Any())
+            {
+                body.AppendChild(new WordML.SectionProperties());
+            }
+            bool On(WordML.OnOffType flag) => flag != null && (flag.Val == null || flag.Val.Value);
+            bool evenPages = On(main.DocumentSettingsPart?.Settings?.GetFirstChild<WordML.EvenAndOddHeaders>());
+            var present = new HashSet<WordML.HeaderFooterValues>();
+            foreach (WordML.SectionProperties section in body.Descendants<WordML.SectionProperties>().ToList())
+            {
+                foreach (WordML.HeaderReference reference in section.Elements<WordML.HeaderReference>())
+                {
+                    WordML.Header header = ((HeaderPart)main.GetPartById(reference.Id)).Header;
+                    if (!header.InnerText.Contains(note))
+                    {
+                        header.AppendChild(new WordML.Paragraph(new WordML.Run(new WordML.Text(note))));
+                    }
+                    present.Add(reference.Type?.Value ?? WordML.HeaderFooterValues.Default);
+                }
+                var shown = new List<WordML.HeaderFooterValues> { WordML.HeaderFooterValues.Default };
+                if (On(section.GetFirstChild<WordML.TitlePage>()))
+                {
+                    shown.Add(WordML.HeaderFooterValues.First);
+                }
+                if (evenPages)
+                {
+                    shown.Add(WordML.HeaderFooterValues.Even);
+                }
+                foreach (WordML.HeaderFooterValues type in shown)
+                {
+                    if (present.Add(type))
+                    {
+                        HeaderPart part = main.AddNewPart<HeaderPart>();
+                        part.Header = new WordML.Header(new WordML.Paragraph(new WordML.Run(new WordML.Text(note))));
+                        section.PrependChild(new WordML.HeaderReference { Type = type, Id = main.GetIdOfPart(part) });
+                    }
+                }
+            }
         }
     }
 

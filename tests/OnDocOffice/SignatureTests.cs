@@ -16,16 +16,30 @@ namespace Tests.OnDocOffice
     {
         private readonly string folder = TestDatabase.NewFolder();
 
-        /// <summary>A .docx with the bookmarks UnterschriftLinks and UnterschriftRechts, protected for form fields when asked.</summary>
+        /// <summary>
+        /// A .docx with the bookmarks UnterschriftLinks and UnterschriftRechts, protected for form fields when asked:
+        /// a first section without a header, then one with a letterhead and a header of its own on the first page.
+        /// </summary>
         private string Letter(bool protect)
         {
             string file = folder + "brief.docx";
-            var body = new WordML.Body(new WordML.Paragraph(new WordML.Run(new WordML.Text("Freundliche Grüsse"))));
+            var body = new WordML.Body(new WordML.Paragraph(new WordML.ParagraphProperties(new WordML.SectionProperties()), new WordML.Run(new WordML.Text("Freundliche Grüsse"))));
             int id = 0;
             foreach (string name in new[] { "UnterschriftLinks", "UnterschriftRechts" })
                 body.AppendChild(new WordML.Paragraph(new WordML.BookmarkStart { Name = name, Id = (++id).ToString() }, new WordML.Run(new WordML.Text(name)), new WordML.BookmarkEnd { Id = id.ToString() }));
             using (var package = WordprocessingDocument.Create(file, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
-                package.AddMainDocumentPart().Document = new WordML.Document(body);
+            {
+                MainDocumentPart main = package.AddMainDocumentPart();
+                main.Document = new WordML.Document(body);
+                WordML.HeaderReference Header(WordML.HeaderFooterValues type, string text)
+                {
+                    HeaderPart header = main.AddNewPart<HeaderPart>();
+                    header.Header = new WordML.Header(new WordML.Paragraph(new WordML.Run(new WordML.Text(text))));
+                    return new WordML.HeaderReference { Type = type, Id = main.GetIdOfPart(header) };
+                }
+                body.AppendChild(new WordML.SectionProperties(Header(WordML.HeaderFooterValues.Default, "Briefkopf Bank AG"),
+                    Header(WordML.HeaderFooterValues.First, "Briefkopf erste Seite"), new WordML.TitlePage()));
+            }
             if (protect)
             {
                 var word = new Word.Application();
@@ -109,7 +123,7 @@ namespace Tests.OnDocOffice
         }
 
         [Fact]
-        public void sign_docsf_places_them_and_a_bookmark_without_a_row_reuses_the_previous_values()
+        public void sign_docsf_places_them_a_bookmark_without_a_row_reuses_the_previous_values_and_saving_keeps_the_headers()
         {
             string file = Letter(false);
             var document = new Syncfusion.DocIO.DLS.WordDocument(file);
@@ -120,6 +134,15 @@ namespace Tests.OnDocOffice
             var signatures = Signatures(file, out _);
             Assert.Equal((10f, 20f, 100f, 40f, true), signatures["Unterschrift_UnterschriftLinks"]);
             Assert.Equal((10f, 20f, 100f, 40f, true), signatures["Unterschrift_UnterschriftRechts"]);
+            // Saved without a licence: each section's headers keep what they hold and carry the note.
+            using (var package = WordprocessingDocument.Open(file, false))
+            {
+                var headers = package.MainDocumentPart.Document.Body.Descendants<WordML.SectionProperties>().Select(section => section.Elements<WordML.HeaderReference>()
+                    .ToDictionary(r => r.Type.InnerText, r => ((HeaderPart)package.MainDocumentPart.GetPartById(r.Id)).Header.InnerText)).ToList();
+                const string note = "Made without a licence";
+                Assert.Equal(new Dictionary<string, string> { ["default"] = note }, headers[0]);
+                Assert.Equal(new Dictionary<string, string> { ["default"] = "Briefkopf Bank AG" + note, ["first"] = "Briefkopf erste Seite" + note }, headers[1]);
+            }
         }
     }
 }
