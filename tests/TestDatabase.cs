@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using DocumentFormat.OpenXml.Packaging;
 using Npgsql;
 using WordML = DocumentFormat.OpenXml.Wordprocessing;
@@ -47,7 +48,7 @@ namespace Tests
             return id;
         }
 
-        /// <summary>A .docx holding one paragraph a line.</summary>
+        /// <summary>A .docx holding one paragraph a line; a \n in it is a line break, a \t a tab.</summary>
         public static byte[] Docx(params string[] paragraphs)
         {
             var stream = new MemoryStream();
@@ -55,7 +56,8 @@ namespace Tests
             {
                 var body = new WordML.Body();
                 foreach (string text in paragraphs)
-                    body.AppendChild(new WordML.Paragraph(new WordML.Run(new WordML.Text(text))));
+                    body.AppendChild(new WordML.Paragraph(new WordML.Run(System.Text.RegularExpressions.Regex.Split(text, "([\n\t])").Select(part =>
+                        part == "\n" ? new WordML.Break() : part == "\t" ? new WordML.TabChar() : (DocumentFormat.OpenXml.OpenXmlElement)new WordML.Text(part)))));
                 package.AddMainDocumentPart().Document = new WordML.Document(body);
             }
             return stream.ToArray();

@@ -243,7 +243,7 @@ namespace Microsoft.Office.Interop.Word
         }
 
         /// <summary>
-        /// Writes the document's text as a PDF, paragraph by paragraph, in its plainest form.
+        /// Writes the document's text as a PDF, paragraph by paragraph and line by line, in its plainest form.
         /// </summary>
         public void ExportAsFixedFormat(string OutputFileName, WdExportFormat ExportFormat, bool OpenAfterExport = false,
             WdExportOptimizeFor OptimizeFor = WdExportOptimizeFor.wdExportOptimizeForPrint, WdExportRange Range = WdExportRange.wdExportAllDocument,
@@ -257,10 +257,13 @@ namespace Microsoft.Office.Interop.Word
             const double margin = 56, lineHeight = 15;
             PdfSharp.Drawing.XGraphics graphics = null;
             double y = 0, width = 0, bottom = 0;
-            foreach (WordML.Paragraph paragraph in Package.MainDocumentPart.Document.Body.Descendants<WordML.Paragraph>())
+            // A break (w:br, w:cr) starts a new line, a tab leaves a gap.
+            foreach (string text in Package.MainDocumentPart.Document.Body.Descendants<WordML.Paragraph>().SelectMany(paragraph => string.Concat(
+                paragraph.Descendants().Select(e => e is WordML.Break || e is WordML.CarriageReturn ? "\n"
+                    : e is WordML.TabChar ? "    " : (e as DocumentFormat.OpenXml.OpenXmlLeafTextElement)?.Text)).Split('\n')))
             {
                 string line = "";
-                foreach (string word in paragraph.InnerText.Split(' '))
+                foreach (string word in text.Split(' '))
                 {
                     if (graphics == null || y > bottom)
                     {

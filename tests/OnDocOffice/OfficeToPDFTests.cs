@@ -10,23 +10,23 @@ namespace Tests.OnDocOffice
 {
     public class OfficeToPDFTests
     {
-        private static string Text(string base64Pdf)
+        /// <summary>The lines of the PDF, top to bottom, their words joined by a space.</summary>
+        private static string[] Lines(string base64Pdf)
         {
             using (var pdf = PdfDocument.Open(Convert.FromBase64String(base64Pdf)))
-                return string.Join("\n", pdf.GetPages().Select(p => p.Text));
+                return pdf.GetPages().SelectMany(p => p.GetWords().GroupBy(w => Math.Round(w.Letters[0].StartBaseLine.Y)).OrderByDescending(l => l.Key)
+                    .Select(l => string.Join(" ", l.OrderBy(w => w.BoundingBox.Left).Select(w => w.Text)))).ToArray();
         }
 
         [Fact]
-        public void A_document_made_in_office_is_converted_and_its_temporary_files_go()
+        public void A_document_made_in_office_is_converted_line_by_line_and_its_temporary_files_go()
         {
-            string id = TestDatabase.AddDocument(TestDatabase.AddType(true), TestDatabase.Docx("Sehr geehrte Damen und Herren", "Freundliche Grüsse"), ".docx");
+            string id = TestDatabase.AddDocument(TestDatabase.AddType(true), TestDatabase.Docx("Sehr geehrte Damen und Herren", "Kilo\nLima\tMike", "Freundliche Grüsse"), ".docx");
             string tempdir = TestDatabase.NewFolder();
 
             string pdf = new OfficeToPDF().word_to_pdf(id, TestDatabase.ConnectionString, tempdir);
 
-            string text = Text(pdf);
-            Assert.Contains("Sehr geehrte Damen und Herren", text);
-            Assert.Contains("Freundliche Grüsse", text);
+            Assert.Equal(new[] { "Sehr geehrte Damen und Herren", "Kilo", "Lima Mike", "Freundliche Grüsse" }, Lines(pdf));
             Assert.Empty(Directory.GetFiles(tempdir));
         }
 
