@@ -1,9 +1,0 @@
-namespace Versandstrasse
-{
-    /// <summary>A page's orientation as seen on screen.</summary>
-    enum PageOrientation
-    {
-        Portrait,
-        Landscape
-    }
-}
