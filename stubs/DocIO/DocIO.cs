@@ -71,6 +71,7 @@ namespace Syncfusion.DocIO.DLS
                 body.AppendChild(new WordML.SectionProperties());
             }
             bool On(WordML.OnOffType flag) => flag != null && (flag.Val == null || flag.Val.Value);
+            WordML.Paragraph Note() => new WordML.Paragraph(new WordML.Run(new WordML.Text(note)));
             bool evenPages = On(main.DocumentSettingsPart?.Settings?.GetFirstChild<WordML.EvenAndOddHeaders>());
             var present = new HashSet<WordML.HeaderFooterValues>();
             foreach (WordML.SectionProperties section in body.Descendants<WordML.SectionProperties>().ToList())
@@ -80,7 +81,7 @@ namespace Syncfusion.DocIO.DLS
                     WordML.Header header = ((HeaderPart)main.GetPartById(reference.Id)).Header;
                     if (!header.InnerText.Contains(note))
                     {
-                        header.AppendChild(new WordML.Paragraph(new WordML.Run(new WordML.Text(note))));
+                        header.AppendChild(Note());
                     }
                     present.Add(reference.Type?.Value ?? WordML.HeaderFooterValues.Default);
                 }
@@ -98,7 +99,7 @@ namespace Syncfusion.DocIO.DLS
                     if (present.Add(type))
                     {
                         HeaderPart part = main.AddNewPart<HeaderPart>();
-                        part.Header = new WordML.Header(new WordML.Paragraph(new WordML.Run(new WordML.Text(note))));
+                        part.Header = new WordML.Header(Note());
                         section.PrependChild(new WordML.HeaderReference { Type = type, Id = main.GetIdOfPart(part) });
                     }
                 }
