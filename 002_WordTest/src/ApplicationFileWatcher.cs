@@ -214,14 +214,16 @@ namespace WordTest
 
             MyTimer = new System.Timers.Timer(1000);
             Office2016Names = new List<string>();
+            ApplicationType = typ;
+            Filename = DocFileName;
         }
 
         /// <summary>
-        /// Dispose only drops the window list. The timer keeps running, and a later tick would fail
-        /// on the null list.
+        /// Dispose stops and releases the timer, then drops the window list.
         /// </summary>
         public void Dispose()
         {
+            MyTimer.Dispose();
             WindowArray = null;
         }
 
@@ -249,9 +251,15 @@ namespace WordTest
             int hWnd;
             string lpClassName = null;
             string str = WindowName;
-            // A null class name makes the lookup match by title only.
-            int num = Win32API.FindWindow(ref lpClassName, ref str);
+            // A null class name makes the lookup match by title only, and a null title would match
+            // any window. In 2016 mode WindowName is not set, so the expected titles are tried.
+            int num = str == null ? 0 : Win32API.FindWindow(ref lpClassName, ref str);
             WindowName = str;
+            for (int i = 0; num == 0 && Globals.UseOffice2016 && i < Office2016Names.Count; i = checked(i + 1))
+            {
+                string name = Office2016Names[i];
+                num = Win32API.FindWindow(ref lpClassName, ref name);
+            }
             hWnd = num;
             if (hWnd != 0)
             {
@@ -336,9 +344,8 @@ namespace WordTest
                 Globals.office2010WatchFiles.Rows.Add(dataRow);
                 dataRow = Globals.office2010WatchFiles.NewRow();
                 dataRow[0] = ("Word");
-                // This row is created but never added, so the template after it overwrites the
-                // variable.
                 dataRow[1] = ("[Filename] (Seitenansicht)");
+                Globals.office2010WatchFiles.Rows.Add(dataRow);
                 dataRow = Globals.office2010WatchFiles.NewRow();
                 dataRow[0] = ("Word");
                 dataRow[1] = ("[Filename] - Kompatibilitätsmodus - Word");
@@ -409,10 +416,10 @@ namespace WordTest
                 }
             }
 
-            // In 2016 mode, the templates from the table are expanded into Office2016Names. The
-            // list is never cleared, so every call to Start or BringWindowToTop appends the same
-            // names again. Extra copies only lengthen the scan.
+            // In 2016 mode, the templates from the table are expanded into Office2016Names, anew on
+            // every call, so only the names for the current Filename are kept.
             if (Globals.UseOffice2016) {
+                Office2016Names.Clear();
                 foreach (DataRow dataRow1 in Globals.office2010WatchFiles.Rows) {
                     object obj2 = ApplicationType;
                     bool flag2 = Operators.ConditionalCompareObjectEqual(obj2, 1, false);
@@ -465,14 +472,16 @@ namespace WordTest
             int ix = 0;
             WindowArray.Clear();
             Search_List();
+            bool debug = Globals.Office2016Debug;
             try {
-                // Debug output goes to file number 7. An open failure is swallowed, so later
-                // writes to 7 fail, and those failures are caught as well.
-                if (Globals.Office2016Debug)
+                // Debug output goes to file number 7. When it can't be opened, this tick writes no
+                // debug output, so the scan still runs in full.
+                if (debug)
                     FileSystem.FileOpen(7, "h:\\office2016Windowlist.txt", OpenMode.Append);
             }
             catch (Exception ex2) {
                 ProjectData.SetProjectError(ex2);
+                debug = false;
                 ProjectData.ClearProjectError();
             }
             try {
@@ -491,7 +500,7 @@ namespace WordTest
                         if (Operators.ConditionalCompareObjectEqual(WindowArray[z], WindowNameKompatibilitaet, false))
                             DocFound = true;
                     }
-                    if (Globals.Office2016Debug)
+                    if (debug)
                         FileSystem.WriteLine(7, new object[]
                         {
                         "EDOKA:-----------------------------------------------"
@@ -501,7 +510,7 @@ namespace WordTest
                         int num2 = checked(Office2016Names.Count - 1);
                         for (ix = 0; ix <= num2; ix = checked(ix + 1))
                         {
-                            if (Globals.Office2016Debug)
+                            if (debug)
                                 FileSystem.WriteLine(7, new object[]
                                 {
                                 "EDOKA:" + Office2016Names[ix].ToString() + " - " +
@@ -513,7 +522,7 @@ namespace WordTest
                             if (Conversions.ToBoolean(Operators.AndObject(Operators.CompareString(WindowArray[z].ToString(), "", false) != 0, Operators.CompareObjectEqual(WindowArray[z], Office2016Names[ix], false))))
                             {
                                 DocFound = true;
-                                if (Globals.Office2016Debug)
+                                if (debug)
                                     FileSystem.WriteLine(7, new object[]
                                     {
                                     "--->DocFound:" + WindowArray[z].ToString() + "/" + Office2016Names[ix]
@@ -527,7 +536,7 @@ namespace WordTest
                     }
                     try
                     {
-                        if (Globals.Office2016Debug)
+                        if (debug)
                             FileSystem.WriteLine(7, new object[]
                             {
                             WindowArray[z]
@@ -552,7 +561,7 @@ namespace WordTest
             if (DocFound)
                 Write_Log("Dok in Win-List");
 
-            if (Globals.Office2016Debug)
+            if (debug)
             {
                 try {
 

@@ -49,9 +49,12 @@ namespace WordTest
             w.DokumentName = Dokumentname;
             w.CreateDoc = true;
 
-            // The message only reports the failure; completion below still runs.
+            // A document that could not be created is reported and neither completed nor kept.
             if (Operators.ConditionalCompareObjectEqual(w.Create_Dokument_Before_Fill(Dokumentname), false, false))
+            {
                 Interaction.MsgBox("Dokument konnte nicht erstellt werden.", MsgBoxStyle.OkOnly);
+                return;
+            }
             w.Dokument_Vervollstaendigen();
             try
             {
@@ -122,9 +125,8 @@ namespace WordTest
             // Append mode adds the full title list again on every click.
             FileSystem.FileOpen(2, @"h:\tssettings\windowsarray.txt", OpenMode.Append);
             var loopTo = checked(WindowArray.Count - 1);
-            i = 0;
-            for (; i <= loopTo; i++)
-                FileSystem.WriteLine(2, WindowArray[i]);
+            for (int j = 0; j <= loopTo; j++)
+                FileSystem.WriteLine(2, WindowArray[j]);
             FileSystem.FileClose(2);
         }
 

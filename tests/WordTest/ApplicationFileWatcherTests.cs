@@ -31,6 +31,18 @@ namespace Tests.WordTest
         }
 
         [Fact]
+        public void The_constructor_takes_the_type_and_the_file_name()
+        {
+            using (var window = new Form { Text = "Brief.docx - Word" })
+            {
+                window.Show();
+                var watcher = new ApplicationFileWatcher(1, "Brief.docx");
+                watcher.SetWindowName();
+                Assert.True(watcher.doc_is_active());
+            }
+        }
+
+        [Fact]
         public void Another_documents_window_is_no_match()
         {
             using (var window = new Form { Text = "Brief2.docx - Word" })
