@@ -245,14 +245,13 @@ namespace Aztec
             {
                 size = 4;
             }
-            // Marks sit in the ring just outside the finder's corners. (size+1, size+1) is written
-            // twice, both times 0.
-            setBit(-1 * size - 1, -size, 0);
+            // Marks sit in the ring just outside the finder's corners, three cells at each corner.
+            setBit(-1 * size - 1, size, 0);
             setBit(-1 * size - 1, size + 1, 0);
             setBit(-1 * size, size + 1, 0);
             setBit(size + 1, size + 1, 0);
             setBit(size + 1, size, 1);
-            setBit(size + 1, size + 1, 0);
+            setBit(size, size + 1, 0);
             setBit(size + 1, -1 * size, 1);
             setBit(size + 1, -1 * size - 1, 1);
             setBit(size, -1 * size - 1, 0);

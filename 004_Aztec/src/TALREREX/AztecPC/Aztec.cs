@@ -1265,7 +1265,7 @@ namespace TALREREX.AztecPC
 
 			double aa = 300;
 			// Extra headroom counted in codewords: at level 23, ceil(300 / 77) = 4 codewords,
-			// scaled below by the starting size's codeword width.
+			// scaled below by the codeword width of the size tried.
 			int NCMAX = a_int(aa / (100 - m_level));
 			if (m_format == AUTO)
 				Bit_I = 0;
@@ -1279,7 +1279,7 @@ namespace TALREREX.AztecPC
 			{
 				DMAX = Bit_I;
 				for (; DMAX < 36; DMAX++)
-					if (UnitSize[DMAX, 5] >= nc_count + NCMAX * UnitSize[Bit_I, 4])
+					if (UnitSize[DMAX, 5] >= nc_count + NCMAX * UnitSize[DMAX, 4])
 					{
 						Bit_I = DMAX;
 						break;
@@ -1292,6 +1292,10 @@ namespace TALREREX.AztecPC
 			// Data bits are regrouped into codewords of the chosen width; afterwards encode_mode
 			// holds the codeword count, not a mode.
 			binary_shift(bits, BitOut);
+			// The compact mode message counts at most 64 data codewords; more take the full
+			// four-layer size, whose codewords are as wide.
+			if (Bit_I == 6 && encode_mode > 64)
+				Bit_I = 7;
 
 			// Column 3 is the total codeword capacity; what is left after the data becomes check
 			// codewords, and never goes below zero.
