@@ -122,12 +122,12 @@ namespace App.Flags
 			{
 				num = 4;
 			}
-			this.setBit(-1 * num - 1, -1 * num, 0);
+			this.setBit(-1 * num - 1, num, 0);
 			this.setBit(-1 * num - 1, num + 1, 0);
 			this.setBit(-1 * num, num + 1, 0);
 			this.setBit(num + 1, num + 1, 0);
 			this.setBit(num + 1, num, 1);
-			this.setBit(num + 1, num + 1, 0);
+			this.setBit(num, num + 1, 0);
 			this.setBit(num + 1, -1 * num, 1);
 			this.setBit(num + 1, -1 * num - 1, 1);
 			this.setBit(num, -1 * num - 1, 0);

@@ -11,7 +11,7 @@ namespace App.Flags
 		private void RemoveParallelEntry(int[] values, int[] parallelValues, int index, int count)
 		{
 			// Stopping below count - 1 keeps i + 1 inside the used range.
-			for (int i = index + 1; i < count - 1; i++)
+			for (int i = index; i < count - 1; i++)
 			{
 				values[i] = values[i + 1];
 				parallelValues[i] = parallelValues[i + 1];

@@ -17,18 +17,19 @@ namespace TALREREX.SDK.Barcode
             this.cursorX = (int)(this.cursorX + (double)((float)(this.DpiX * this.unitScale) / 2.54));
             this.currentX = this.cursorX;
             int index;
-            // The result is discarded; the call throws a FormatException or OverflowException when
-            // inputData is not an Int16-range number, so it acts only as a guard before drawing.
-            System.Convert.ToInt16(this.inputData);
+            // The value modulo 4 picks the digits' parities: 0 odd-odd, 1 odd-even, 2 even-odd and
+            // 3 even-even. The call throws a FormatException or OverflowException when inputData is
+            // not an Int16-range number, before anything is drawn.
+            int parities = System.Convert.ToInt16(this.inputData) % 4;
             this.AddBars(StringTable.ReadString(31013), StringTable.ReadString(3540), this.TextFont.Height, this.TextFont.Height / 2 - this.margin);
             string str = "";
             char[] chars = this.inputData.ToCharArray();
             for (int position = 0; position < 2; position++)
             {
                 str = "" + (object)chars[position];
-                // 69 is 'E'. The test is made on the data character itself, not on a parity
-                // pattern, so a digit always takes the odd-parity table here.
-                if ((int)chars[position] == 69)
+                // Bit 1 of parities belongs to the first digit and bit 0 to the second; a set bit
+                // takes the even-parity table.
+                if ((parities >> (1 - position) & 1) == 1)
                 {
                     // FindTableIndex returns -1 when the character is not in the table, and the
                     // table access that follows would then throw IndexOutOfRangeException.

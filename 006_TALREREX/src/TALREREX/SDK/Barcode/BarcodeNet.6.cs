@@ -135,10 +135,10 @@ namespace TALREREX.SDK.Barcode
                         checkSum += (iTemp * weight);
                         weight++;
                     }
-                    // The value is looked up again because codeSet may have changed above.
-                    // Characters that map to -1 in the final set are skipped and do not count
-                    // toward the checksum.
-                    iTemp = MapCharacter(CleanedChars[findStart], (char)codeSet);
+                    // The value is looked up again because codeSet may have changed above, and after
+                    // a shift (98) this one character is taken from the other set. Characters that
+                    // map to -1 in the final set are skipped and do not count toward the checksum.
+                    iTemp = MapCharacter(CleanedChars[findStart], iTemp == 98 ? (codeSet == 65 ? 'B' : 'A') : (char)codeSet);
                     if (iTemp >= 0)
                     {
                         section1(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[iTemp], 0, -margin);
@@ -298,6 +298,9 @@ namespace TALREREX.SDK.Barcode
                 encoder.strcpy(tmpStringValue, StringTable.ReadString(1556));
                 encoder.concat(tmpStringValue, digits);
                 encoder.concat(tmpStringValue, StringTable.ReadString(1556));
+                // Data takes the digits with the check digit and suffix, so the bars carry what the
+                // readable text shows.
+                Data = encoder.ConvertToString(digits);
                 EncodedData = encoder.ConvertToString(tmpStringValue);
             }
             PrepareInput();

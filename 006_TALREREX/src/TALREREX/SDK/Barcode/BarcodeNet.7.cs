@@ -94,8 +94,9 @@ namespace TALREREX.SDK.Barcode
             for (int i = this.Data.Length - 1; i >= 0; i--)
             {
                 text = "" + chars[i];
-                // A character not found in the table gives index -1 and so lowers the sum, even
-                // though no bars were drawn for it.
+                // A character not found in the table is not drawn, so it takes no weight either.
+                if (FindTableIndex(8, text) < 0)
+                    continue;
                 sum += FindTableIndex(8, text) * weight;
                 weight++;
                 if (weight == 21)
@@ -111,6 +112,8 @@ namespace TALREREX.SDK.Barcode
             for (int i = this.Data.Length - 1; i >= 0; i--)
             {
                 text = "" + chars[i];
+                if (FindTableIndex(8, text) < 0)
+                    continue;
                 sum += FindTableIndex(8, text) * weight;
                 weight++;
                 if (weight == 16)
@@ -195,6 +198,9 @@ namespace TALREREX.SDK.Barcode
             {
                 if (fnc1Flags[n] == 1)
                 {
+                    // Cleared once drawn, so a position visited again after n-- draws no second
+                    // FNC1.
+                    fnc1Flags[n] = 0;
                     value = 102;
                     DrawPattern(StringTable.ReadString(31049), BarcodeTables.Code128Table[102], 0, -this.margin);
                     checksum += value * weight;
@@ -210,11 +216,11 @@ namespace TALREREX.SDK.Barcode
                     if (n < length - 1)
                     {
                         if (this.CleanedChars[n] >= '0' && this.CleanedChars[n] <= '9'
-                            && this.CleanedChars[n + 1] >= '0' && this.CleanedChars[n + 1] <= '9')
+                            && this.CleanedChars[n + 1] >= '0' && this.CleanedChars[n + 1] <= '9' && fnc1Flags[n + 1] == 0)
                         {
                             // Code set C packs two digits into one symbol, so "47" gives value
                             // 4*10+7 = 47; n is advanced an extra step below to consume the second
-                            // digit.
+                            // digit. Digits with an FNC1 between them are not paired.
                             value = (this.CleanedChars[n] - 48) * 10 + (this.CleanedChars[n + 1] - 48);
                             if (value >= 0)
                             {
@@ -323,8 +329,9 @@ namespace TALREREX.SDK.Barcode
                     checksum += value * weight;
                     weight++;
                 }
-                // The value is looked up again because codeSet may have just been switched above.
-                value = MapCharacter(this.CleanedChars[n], (char)codeSet);
+                // The value is looked up again because codeSet may have just been switched above,
+                // and after a shift (98) this one character is taken from the other set.
+                value = MapCharacter(this.CleanedChars[n], value == 98 ? (codeSet == 65 ? 'B' : 'A') : (char)codeSet);
                 if (value >= 0)
                 {
                     DrawPattern(StringTable.ReadString(31049), BarcodeTables.Code128Table[value], 0, -this.margin);

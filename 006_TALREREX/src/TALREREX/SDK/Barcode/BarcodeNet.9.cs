@@ -247,9 +247,12 @@ namespace TALREREX.SDK.Barcode {
             finally {
                 GC.Collect();
             }
-            bitmap.Save(FileName, ImgFormat);
-            Canvas.Dispose();
-            bitmap.Dispose();
+            try {
+                bitmap.Save(FileName, ImgFormat);
+            } finally {
+                Canvas.Dispose();
+                bitmap.Dispose();
+            }
         }
 
         public void SaveAsMemory(System.IO.MemoryStream MS, ImageFormat ImgFormat) {

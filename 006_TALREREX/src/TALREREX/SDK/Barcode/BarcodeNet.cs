@@ -86,6 +86,8 @@ namespace TALREREX.SDK.Barcode
 					extraWidth = 30 * moduleWidth;
 			}
 
+			BackgroundBrush?.Dispose();
+			TextBrush?.Dispose();
 			BackgroundBrush = new SolidBrush(BackColor);
 			TextBrush = new SolidBrush(ForeColor);
 
@@ -373,7 +375,7 @@ namespace TALREREX.SDK.Barcode
 					EncodedData = helper.ConvertToString(info.Payload);
 
 				CenterY = (CanvasHeight - SymbolHeightPx - margin) / 2;
-				CenterX = CanvasHeight - cursorX;
+				CenterX = (CanvasWidth - cursorX) / 2;
 			}
 			Data = helper.ConvertToString(originalData);
 
@@ -393,6 +395,7 @@ namespace TALREREX.SDK.Barcode
 					break;
 			}
 			Canvas.Transform = ctm;
+			ctm.Dispose();
 			RenderBitmap();
 			// Only RenderBitmap draws under the rotation. The bar layout and pattern are drawn
 			// after the reset.

@@ -87,7 +87,7 @@ namespace TALREREX.SDK.Barcode
             bool toDouble = true;
             char[] charArray = this.Data.ToCharArray();
             this.dataLength = this.Data.Length;
-            int doubled = 0;
+            long doubled = 0;
             // Walks from the rightmost digit. Digits at positions 1, 3, 5… from the right are
             // joined into one number, and the others are summed directly.
             for (int i = this.dataLength - 1; i >= 0; i--)
