@@ -145,12 +145,12 @@ namespace App
 			{
 				num = 4;
 			}
-			setBit(-1 * num - 1, -num, 0);
+			setBit(-1 * num - 1, num, 0);
 			setBit(-1 * num - 1, num + 1, 0);
 			setBit(-1 * num, num + 1, 0);
 			setBit(num + 1, num + 1, 0);
 			setBit(num + 1, num, 1);
-			setBit(num + 1, num + 1, 0);
+			setBit(num, num + 1, 0);
 			setBit(num + 1, -1 * num, 1);
 			setBit(num + 1, -1 * num - 1, 1);
 			setBit(num, -1 * num - 1, 0);

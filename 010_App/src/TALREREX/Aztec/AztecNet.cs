@@ -266,7 +266,7 @@ namespace TALREREX.Aztec
       }
     }
 
-    [DefaultValue(23)]
+    [DefaultValue(1)]
     [Category("Aztec")]
     public int CorrectionLevel
     {
@@ -773,10 +773,12 @@ namespace TALREREX.Aztec
           if (latch == PUNCT_TABLE)
           {
             primary_it.addBits(31, 5);
+            latch = UPPER_TABLE;
           }
           else if (latch == DIGIT_TABLE)
           {
             primary_it.addBits(14, 4);
+            latch = UPPER_TABLE;
           }
 
           size = Calculate_Data_Size(index);
@@ -1129,7 +1131,7 @@ namespace TALREREX.Aztec
       int length = IntegerCeiling(primary_it.getLength() * 100.0 / (100 - m_ceclevel));
       double overhead = 300.0;
       // This is a fixed overhead of 300 bits, scaled by the same percentage and then multiplied by
-      // the codeword size of the starting row. At level 1 it is ceil(300 / 99) = 4, and 4 * 6 = 24
+      // the codeword size of the row tried. At level 1 it is ceil(300 / 99) = 4, and 4 * 6 = 24
       // bits on the smallest row.
       int overheadbits = IntegerCeiling(overhead / (100 - m_ceclevel));
       // A PreferredFormat of 0 (auto) starts the search at the smallest row. Any other value v
@@ -1149,7 +1151,7 @@ namespace TALREREX.Aztec
         // with layers at 36 and the method returns false.
         for (layers = TotBytes; layers < 36; ++layers)
         {
-          if (length + overheadbits * MODULE_COUNTS[TotBytes, 4] <= MODULE_COUNTS[layers, 5])
+          if (length + overheadbits * MODULE_COUNTS[layers, 4] <= MODULE_COUNTS[layers, 5])
           {
             TotBytes = layers;
             break;
@@ -1162,6 +1164,10 @@ namespace TALREREX.Aztec
 
       int codeword_size = MODULE_COUNTS[TotBytes, 4];
       AddCodeWord(codeword_size, primary_it);
+      // The compact mode message counts at most 64 data codewords; more take the full four-layer
+      // size, whose codewords are as wide.
+      if (TotBytes == 6 && codeword_count > 64)
+        TotBytes = 7;
 
       // The space left over in the chosen row becomes Reed-Solomon check words. It is clamped at
       // zero so that an overfull row gets no check words instead of a negative count.
@@ -1324,6 +1330,8 @@ namespace TALREREX.Aztec
       Rows = rec.Depth;
       Columns = rec.Delay;
 
+      MyBrushBackColor?.Dispose();
+      MyBrushForeColor?.Dispose();
       MyBrushBackColor = new SolidBrush(m_BckColor);
       MyBrushForeColor = new SolidBrush(lineColor);
 
@@ -1590,6 +1598,11 @@ namespace TALREREX.Aztec
         ActualWidth = 0;
         ActualHeight = 0;
         Len = oLen;
+        if (ScreenIsTarget == true)
+        {
+          g.Dispose();
+          oBitMap.Dispose();
+        }
         return;
       }
 
@@ -1740,25 +1753,19 @@ namespace TALREREX.Aztec
 
     public void SaveAsImage(string FileName, ImageFormat ImgFormat)
     {
-      // A size of zero makes the Bitmap constructor throw. Any exception is swallowed, so no file
-      // is written and nothing is reported.
+      // A size of zero makes the Bitmap constructor throw. An exception reaches the caller, and the
+      // bitmap and its graphics are released either way.
       try
       {
-        Bitmap oBitMap = new Bitmap(BarWidth, BarHeight, PixelFormat.Format24bppRgb);
-        this.graph = Graphics.FromImage(oBitMap);
-        GenCode128();
+        using (Bitmap oBitMap = new Bitmap(BarWidth, BarHeight, PixelFormat.Format24bppRgb))
+        using (this.graph = Graphics.FromImage(oBitMap))
+        {
+          GenCode128();
 
-        //Save the file by using the save method
+          //Save the file by using the save method
 
-        oBitMap.Save(FileName, ImgFormat);
-
-        graph.Dispose();
-        oBitMap.Dispose();
-
-      }
-      catch (Exception)
-      {
-
+          oBitMap.Save(FileName, ImgFormat);
+        }
       }
       finally
       {
@@ -1773,20 +1780,15 @@ namespace TALREREX.Aztec
     {
       try
       {
-        Bitmap oBitMap = new Bitmap(BarWidth, BarHeight, PixelFormat.Format24bppRgb);
-        this.graph = Graphics.FromImage(oBitMap);
-        GenCode128();
+        using (Bitmap oBitMap = new Bitmap(BarWidth, BarHeight, PixelFormat.Format24bppRgb))
+        using (this.graph = Graphics.FromImage(oBitMap))
+        {
+          GenCode128();
 
-        //Save the file using the save method
+          //Save the file using the save method
 
-        oBitMap.Save(MS, ImgFormat);
-        graph.Dispose();
-        oBitMap.Dispose();
-
-      }
-      catch (Exception)
-      {
-
+          oBitMap.Save(MS, ImgFormat);
+        }
       }
       finally
       {
