@@ -102,13 +102,15 @@ namespace OnDocOffice
             catch
             {
                 // Any failure, including a failed export, yields an empty string, so callers must
-                // treat empty as failure. The word processor may then still be running.
+                // treat empty as failure.
                 result = "";
             }
             finally
             {
-                // Both temporary files are removed whether the conversion worked or not, and
-                // delete errors are ignored.
+                // A word processor left open by a failure is closed. Both temporary files are
+                // removed whether the conversion worked or not, and delete errors are ignored.
+                if (WdApp != null)
+                    WdApp.Quit(false, System.Type.Missing, System.Type.Missing);
                 try
                 {
                     File.Delete(filename);

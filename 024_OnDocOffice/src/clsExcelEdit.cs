@@ -324,24 +324,31 @@ namespace OnDocOffice
 
                         // Names beginning with TGEDKBC receive the barcode glyphs. The font is set
                         // afterwards, because the glyphs only render as a barcode in
-                        // docdata.barcode_font.
-                        if (name.StartsWith("TGEDKBC", StringComparison.Ordinal))
+                        // docdata.barcode_font. A name on another sheet can't be selected here; it
+                        // is filled when its sheet is active.
+                        try
                         {
+                            if (name.StartsWith("TGEDKBC", StringComparison.Ordinal))
+                            {
 
-                            ((Excel._Application)excel).get_Range(excel.Names.Item(name, Type.Missing, Type.Missing).NameLocal).Select();
-                            excel.ActiveCell.FormulaR1C1 = barcodeText;
-                            try
-                            {
-                                ((dynamic)excel.Selection).Characters.Font.Name = docdata.barcode_font;
+                                ((Excel._Application)excel).get_Range(excel.Names.Item(name, Type.Missing, Type.Missing).NameLocal).Select();
+                                excel.ActiveCell.FormulaR1C1 = barcodeText;
+                                try
+                                {
+                                    ((dynamic)excel.Selection).Characters.Font.Name = docdata.barcode_font;
+                                }
+                                catch
+                                {
+                                }
                             }
-                            catch
+                            else if (name.StartsWith("TGEDKAR", StringComparison.Ordinal))
                             {
+                                ((Excel._Application)excel).get_Range(excel.Names.Item(name, Type.Missing, Type.Missing).NameLocal).Select();
+                                excel.ActiveCell.FormulaR1C1 = convert_excel(docdata.barcode_zusatz);
                             }
                         }
-                        else if (name.StartsWith("TGEDKAR", StringComparison.Ordinal))
+                        catch
                         {
-                            ((Excel._Application)excel).get_Range(excel.Names.Item(name, Type.Missing, Type.Missing).NameLocal).Select();
-                            excel.ActiveCell.FormulaR1C1 = convert_excel(docdata.barcode_zusatz);
                         }
                     }
 

@@ -22,8 +22,8 @@ namespace OnDocOffice
 
         public bool O365 { get; set; } = false;
         /// <summary>
-        /// Remembers that sign_doc lifted protection, so it can be restored afterwards. Once set,
-        /// it is never reset to false.
+        /// Remembers that sign_doc lifted protection from the document it signs, so it can be
+        /// restored afterwards.
         /// </summary>
         private bool is_protected = false;
 
@@ -72,6 +72,7 @@ namespace OnDocOffice
             int posleft = 0;
             int postop = 0;
             int type = 1;
+            is_protected = false;
             if (word.ActiveDocument.ProtectionType != Microsoft.Office.Interop.Word.WdProtectionType.wdNoProtection)
             {
                 // Editing needs an unprotected document. The same password is used when protection
@@ -176,43 +177,49 @@ namespace OnDocOffice
             bool is_protected = false;
             Microsoft.Office.Interop.Word.Application word = new Microsoft.Office.Interop.Word.Application();
 
-            // Marking the normal template as saved stops Quit from asking to save it.
-            word.NormalTemplate.Saved = true;
-
-            word.Documents.Open(filename, Missing.Value, Missing.Value, Missing.Value, Missing.Value
-                                                 , Missing.Value, Missing.Value, Missing.Value, Missing.Value
-                                                 , Missing.Value, Missing.Value, Missing.Value, Missing.Value
-                                                 ,  Missing.Value, Missing.Value);
-
-            //Word im Protected zustand, dann muss ein unprotect gemacht werden manch folgt nach dem unterschreiben ein unprotect und wir knnen die position wegbekommen die sich wohl beim protect gerechnet werden 
-
-            //Word im Protected zustand, dann muss ein unprotect gemacht werden manch folgt nach dem unterschreiben ein unprotect und wir knnen die position wegbekommen die sich wohl beim protect gerechnet werden 
-            if (word.ActiveDocument.ProtectionType != Microsoft.Office.Interop.Word.WdProtectionType.wdNoProtection)
+            try
             {
-                word.ActiveDocument.Unprotect("Australia");
-                is_protected = true;
+                // Marking the normal template as saved stops Quit from asking to save it.
+                word.NormalTemplate.Saved = true;
+
+                word.Documents.Open(filename, Missing.Value, Missing.Value, Missing.Value, Missing.Value
+                                                     , Missing.Value, Missing.Value, Missing.Value, Missing.Value
+                                                     , Missing.Value, Missing.Value, Missing.Value, Missing.Value
+                                                     ,  Missing.Value, Missing.Value);
+
+                //Word im Protected zustand, dann muss ein unprotect gemacht werden manch folgt nach dem unterschreiben ein unprotect und wir knnen die position wegbekommen die sich wohl beim protect gerechnet werden 
+
+                //Word im Protected zustand, dann muss ein unprotect gemacht werden manch folgt nach dem unterschreiben ein unprotect und wir knnen die position wegbekommen die sich wohl beim protect gerechnet werden 
+                if (word.ActiveDocument.ProtectionType != Microsoft.Office.Interop.Word.WdProtectionType.wdNoProtection)
+                {
+                    word.ActiveDocument.Unprotect("Australia");
+                    is_protected = true;
+                }
+
+                // Runs while protection is lifted, because removal edits the document.
+                remove_unterschriften(ref word, filename);
+
+                if (is_protected)
+                {
+                    try
+                    {
+                        word.ActiveDocument.Protect(Microsoft.Office.Interop.Word.WdProtectionType.wdAllowOnlyFormFields, true, "Australia");
+                    }
+                    catch
+                    {
+                    }
+                }
+
+                // The save comes after protection is restored, so the file is stored protected again.
+                word.ActiveDocument.Save();
+                word.ActiveDocument.Close(Missing.Value, Missing.Value, Missing.Value);
             }
-
-            // Runs while protection is lifted, because removal edits the document.
-            remove_unterschriften(ref word, filename);
-
-            if (is_protected)
+            finally
             {
-                try
-                {
-                    word.ActiveDocument.Protect(Microsoft.Office.Interop.Word.WdProtectionType.wdAllowOnlyFormFields, true, "Australia");
-                }
-                catch
-                {
-                }
+                // Quitting without saving closes the extra instance started above, also when
+                // opening or removing failed.
+                word.Quit(false, Missing.Value, Missing.Value);
             }
-
-            // The save comes after protection is restored, so the file is stored protected again.
-            word.ActiveDocument.Save();
-            word.ActiveDocument.Close(Missing.Value, Missing.Value, Missing.Value);
-
-            // Quitting without saving closes the extra instance started above.
-            word.Quit(false, Missing.Value, Missing.Value);
             word = null;
             Thread.Sleep(1000);
             Logging.Logging.Debug("Ende Unterschriften entfernen (Syncfusion)", "OnDoc", filename);

@@ -237,8 +237,13 @@ namespace Microsoft.Office.Interop.Excel
 
         public Characters Characters { get; }
 
+        /// <summary>Selects the cell; as in the spreadsheet program, only on the active sheet.</summary>
         public void Select()
         {
+            if (application.ActiveWorkbook.ActiveSheet != sheet)
+            {
+                throw new InvalidOperationException("A cell on a sheet that is not active can't be selected.");
+            }
             application.ActiveCell = this;
             application.Selection = this;
         }

@@ -112,6 +112,24 @@ namespace Tests.OnDocOffice
         }
 
         [Fact]
+        public void sign_doc_protects_again_only_a_document_that_was_protected()
+        {
+            var signer = new word_signature(TestDatabase.ConnectionString);
+            string typ = Type();
+            foreach (bool protect in new[] { true, false })
+            {
+                string file = Letter(protect);
+                var word = new Word.Application();
+                word.Documents.Open(file);
+                Assert.True(signer.sign_doc(ref word, "", "", "1", typ));
+                word.ActiveDocument.Save();
+                word.Quit();
+                Signatures(file, out bool isProtected);
+                Assert.Equal(protect, isProtected);
+            }
+        }
+
+        [Fact]
         public void remove_unterschriften_synfusion_takes_them_out_and_leaves_the_file_protected()
         {
             string file = Signed();

@@ -12,27 +12,29 @@ namespace Tests.OnDocOffice
 {
     public class clsExcelEditTests
     {
-        /// <summary>A workbook with one sheet and these defined names (name, cell).</summary>
+        /// <summary>A workbook with the sheets Tabelle1 and Tabelle2 and these defined names (name, cell, on Tabelle1 unless it names its sheet).</summary>
         private static byte[] Template(params string[] names)
         {
             var stream = new MemoryStream();
             using (var book = SpreadsheetDocument.Create(stream, DocumentFormat.OpenXml.SpreadsheetDocumentType.Workbook))
             {
                 WorkbookPart workbook = book.AddWorkbookPart();
-                WorksheetPart sheet = workbook.AddNewPart<WorksheetPart>();
+                WorksheetPart sheet = workbook.AddNewPart<WorksheetPart>(), second = workbook.AddNewPart<WorksheetPart>();
                 sheet.Worksheet = new SpreadsheetML.Worksheet(new SpreadsheetML.SheetData());
+                second.Worksheet = new SpreadsheetML.Worksheet(new SpreadsheetML.SheetData());
                 var definedNames = new SpreadsheetML.DefinedNames();
                 for (int i = 0; i < names.Length; i += 2)
-                    definedNames.AppendChild(new SpreadsheetML.DefinedName("Tabelle1!$" + names[i + 1].Substring(0, 1) + "$" + names[i + 1].Substring(1)) { Name = names[i] });
+                    definedNames.AppendChild(new SpreadsheetML.DefinedName((names[i + 1].Contains("!") ? "" : "Tabelle1!") + names[i + 1]) { Name = names[i] });
                 workbook.Workbook = new SpreadsheetML.Workbook(
-                    new SpreadsheetML.Sheets(new SpreadsheetML.Sheet { Name = "Tabelle1", SheetId = 1, Id = workbook.GetIdOfPart(sheet) }),
+                    new SpreadsheetML.Sheets(new SpreadsheetML.Sheet { Name = "Tabelle1", SheetId = 1, Id = workbook.GetIdOfPart(sheet) },
+                        new SpreadsheetML.Sheet { Name = "Tabelle2", SheetId = 2, Id = workbook.GetIdOfPart(second) }),
                     definedNames);
             }
             return stream.ToArray();
         }
 
         private static SpreadsheetML.Cell Cell(SpreadsheetDocument book, string reference) =>
-            book.WorkbookPart.WorksheetParts.First().Worksheet.Descendants<SpreadsheetML.Cell>().FirstOrDefault(c => c.CellReference == reference);
+            book.WorkbookPart.WorksheetParts.SelectMany(p => p.Worksheet.Descendants<SpreadsheetML.Cell>()).FirstOrDefault(c => c.CellReference == reference);
 
         private static List<string> MacrosFor(string id, Action run)
         {
@@ -63,7 +65,7 @@ namespace Tests.OnDocOffice
             string result = null;
 
             List<string> macros = MacrosFor(id, () => result = new clsExcelEdit(TestDatabase.ConnectionString, "", id).Generate_Excel_in_Office(
-                ref docdata, ref dok, Convert.ToBase64String(Template("Name", "B2", "Adresse", "B3", "TGEDKBC1", "A10", "TGEDKAR1", "A11")),
+                ref docdata, ref dok, Convert.ToBase64String(Template("Name", "B2", "Adresse", "B3", "TGEDKBC1", "Tabelle2!A10", "TGEDKAR1", "A11")),
                 TestDatabase.ConnectionString, tempdir, id, "Excel", "xlsx", 0, 0));
 
             Assert.Equal(new[] { "Erstes" + id, "Zweites" + id }, macros);
