@@ -258,8 +258,8 @@ namespace Versandstrasse
         }
 
         /// <summary>
-        /// Sets the rotation to 90 on every page that appears landscape, so every page shows as
-        /// portrait. A landscape page already carrying 270 degrees would be changed to 90.
+        /// Turns every page that appears landscape to portrait: a page stored landscape gets a
+        /// rotation of 90, one stored portrait (shown landscape by its rotation) gets none.
         /// </summary>
         public string RotatePage(string base64pdf, bool rotate)
         {
@@ -281,7 +281,7 @@ namespace Versandstrasse
                     if (landscape)
                     {
                         // Rotate page to Portrait
-                        page.Rotation = PdfPageRotateAngle.RotateAngle90;
+                        page.Rotation = size.Width > size.Height ? PdfPageRotateAngle.RotateAngle90 : PdfPageRotateAngle.RotateAngle0;
                     }
                 }
 
@@ -393,9 +393,8 @@ namespace Versandstrasse
                         writelog("Copies");
                         create_copies(ref vscript, d.dokument);
                     }
-                    // Without copies, the first part gets the whole converted document. If a split
-                    // also ran, this replaces the split result in the first part.
-                    if (vscript.PartCopies == "")
+                    // Without a split or copies, the first part gets the whole converted document.
+                    if (vscript.PartCopies == "" && vscript.Split_Doc == "")
                     {
                         vscript.dokuments[0].sourcedokument = d.dokument;
                     }
@@ -480,6 +479,7 @@ namespace Versandstrasse
                     {
                         writelog(e.Message);
                     }
+                    Input.Close(true);
 
                 }
 
@@ -512,8 +512,9 @@ namespace Versandstrasse
                     ldd.ConvertToPDFA(PdfConformanceLevel.Pdf_A1B);
 
 
-                    // Saves back into the stream the document was loaded from. The bytes taken
-                    // afterwards are what becomes FinalDoc.
+                    // Saved into a stream of its own, since the one it was loaded from holds the
+                    // merged document. The bytes taken afterwards are what becomes FinalDoc.
+                    MS = new MemoryStream();
                     ldd.Save(MS);
 
                     byte[] x = MS.ToArray();
@@ -1013,15 +1014,15 @@ namespace Versandstrasse
         {
             string zusammen = txt;
             zusammen = txt;
-            var bmp = new System.Drawing.Bitmap(width, height);
-            var graphics = System.Drawing.Graphics.FromImage(bmp);
+            using var bmp = new System.Drawing.Bitmap(width, height);
+            using var graphics = System.Drawing.Graphics.FromImage(bmp);
             // GDI+ gives a new bitmap the screen's resolution, which RotateImage copies; Mono's
             // libgdiplus leaves it at 0.
             bmp.SetResolution(graphics.DpiX, graphics.DpiY);
-            var font = new System.Drawing.Font(fontName, fontSize);
+            using var font = new System.Drawing.Font(fontName, fontSize);
             var position = new System.Drawing.PointF(0, 0);
-            var color = new System.Drawing.SolidBrush(foreColor);
-            var bgColorBrush = new System.Drawing.SolidBrush(backColor);
+            using var color = new System.Drawing.SolidBrush(foreColor);
+            using var bgColorBrush = new System.Drawing.SolidBrush(backColor);
 
             //********Hintergrund zeichn
 

@@ -114,6 +114,24 @@ namespace Tests.Versandstrasse
             Assert.Contains("pdfaid:part", raw);
         }
 
+        [Fact]
+        public void A_split_without_copies_keeps_both_parts()
+        {
+            var script = new versandscript { Split_Doc = "TRENNUNG" };
+            script.dokuments.Add(new vsdokument());
+            script.dokuments.Add(new vsdokument());
+
+            string result = Prepare(Document("0", Script(script), false), Pdfs.Base64("P:Deckblatt", "P:Brief TRENNUNG", "P:Anhang"));
+
+            using (var pdf = Pdfs.Read(result))
+            {
+                string[] texts = pdf.GetPages().Select(p => p.Text).ToArray();
+                Assert.Equal(4, texts.Length);
+                Assert.Contains("TRENNUNG", texts[0]);
+                Assert.Contains("Anhang", texts[2]);
+            }
+        }
+
         [Theory]
         [InlineData("bold,italic", "Oblique,BoldItalic")]
         [InlineData("Italic", "DejaVu Sans Oblique,Italic")]
