@@ -225,9 +225,10 @@ namespace Versandstrasse
                 PdfTemplate template = page.CreateTemplate();
                 PdfSection section = document.Sections.Add();
                 section.PageSettings.Margins.All = 0;
-                // The new page size comes from the client size of the loaded page's graphics, and
-                // the margins are zeroed so the template is drawn at the page corner.
-                section.PageSettings.Size = new SizeF(page.Graphics.ClientSize);
+                // The new page takes the loaded page's size as shown, turned for 90 and 270
+                // degrees, and the margins are zeroed so the template is drawn at the page corner.
+                section.PageSettings.Size = page.Rotation == PdfPageRotateAngle.RotateAngle90 || page.Rotation == PdfPageRotateAngle.RotateAngle270
+                    ? new SizeF(page.Size.Height, page.Size.Width) : page.Size;
                 PdfPage newPage = section.Pages.Add();
                 PdfGraphicsState state = newPage.Graphics.Save();
                 if (page.Rotation == PdfPageRotateAngle.RotateAngle90)
