@@ -95,9 +95,10 @@ namespace TALREREX.SDK.Barcode
             {
                 text = "" + chars[i];
                 // A character not found in the table is not drawn, so it takes no weight either.
-                if (FindTableIndex(8, text) < 0)
+                int index = FindTableIndex(8, text);
+                if (index < 0)
                     continue;
-                sum += FindTableIndex(8, text) * weight;
+                sum += index * weight;
                 weight++;
                 if (weight == 21)
                 {
@@ -112,9 +113,10 @@ namespace TALREREX.SDK.Barcode
             for (int i = this.Data.Length - 1; i >= 0; i--)
             {
                 text = "" + chars[i];
-                if (FindTableIndex(8, text) < 0)
+                int index = FindTableIndex(8, text);
+                if (index < 0)
                     continue;
-                sum += FindTableIndex(8, text) * weight;
+                sum += index * weight;
                 weight++;
                 if (weight == 16)
                 {
