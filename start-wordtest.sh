@@ -3,11 +3,11 @@
 # land under h:/tssettings (MONO_IOMAP=all); on the user's display, else under Xvfb.
 set -euo pipefail
 cd "$(dirname "$0")"
-dotnet build 002_WordTest/WordTest.csproj -v q -nologo
+dotnet build WordTest/WordTest.csproj -v q -nologo
 mkdir -p "run/wordtest/h:/tssettings/edoka"
 cd run/wordtest
 export MONO_IOMAP=all
-exe=../../002_WordTest/bin/Debug/net48/WordTest.exe
+exe=../../WordTest/bin/Debug/net48/WordTest.exe
 if [ -n "${DISPLAY:-}" ]; then
     exec mono "$exe"
 else
