@@ -19,41 +19,9 @@ namespace WordTest
 
         public delegate void DocumentClosedEventHandler();
 
-        event DocumentClosedEventHandler DocumentClosedEvent;
-
         bool m_isActive = false;
 
-        public event DocumentClosedEventHandler DocumentClosed
-        {
-            // Lock-free add. The delegate is rebuilt from a snapshot and stored only if the field
-            // still holds that snapshot; otherwise the loop retries with the value another thread
-            // wrote.
-            add
-            {
-                DocumentClosedEventHandler documentClosedEventHandler = DocumentClosedEvent;
-                DocumentClosedEventHandler documentClosedEventHandler2;
-                do
-                {
-                    documentClosedEventHandler2 = documentClosedEventHandler;
-                    DocumentClosedEventHandler value2 = (DocumentClosedEventHandler)Delegate.Combine(documentClosedEventHandler2, value);
-                    documentClosedEventHandler = Interlocked.CompareExchange(ref DocumentClosedEvent, value2, documentClosedEventHandler2);
-                }
-                while (documentClosedEventHandler != documentClosedEventHandler2);
-            }
-            // Lock-free remove. It uses the same compare-and-retry pattern as add.
-            remove
-            {
-                DocumentClosedEventHandler documentClosedEventHandler = DocumentClosedEvent;
-                DocumentClosedEventHandler documentClosedEventHandler2;
-                do
-                {
-                    documentClosedEventHandler2 = documentClosedEventHandler;
-                    DocumentClosedEventHandler value2 = (DocumentClosedEventHandler)Delegate.Remove(documentClosedEventHandler2, value);
-                    documentClosedEventHandler = Interlocked.CompareExchange(ref DocumentClosedEvent, value2, documentClosedEventHandler2);
-                }
-                while (documentClosedEventHandler != documentClosedEventHandler2);
-            }
-        }
+        public event DocumentClosedEventHandler DocumentClosed;
 
         private string m_Filename;
 
@@ -179,18 +147,15 @@ namespace WordTest
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                System.Timers.ElapsedEventHandler obj = this.TimerFired;
-                System.Timers.Timer myTimer = _MyTimer;
-                if (myTimer != null)
+                if (_MyTimer != null)
                 {
-                    myTimer.Elapsed -= obj;
+                    _MyTimer.Elapsed -= TimerFired;
                 }
 
                 _MyTimer = value;
-                myTimer = _MyTimer;
-                if (myTimer != null)
+                if (_MyTimer != null)
                 {
-                    myTimer.Elapsed += obj;
+                    _MyTimer.Elapsed += TimerFired;
                 }
             }
         }
@@ -248,19 +213,17 @@ namespace WordTest
         public void BringWindowToTop()
         {
             SetWindowName();
-            int hWnd;
             string lpClassName = null;
-            string str = WindowName;
+            string windowName = WindowName;
             // A null class name makes the lookup match by title only, and a null title would match
             // any window. In 2016 mode WindowName is not set, so the expected titles are tried.
-            int num = str == null ? 0 : Win32API.FindWindow(ref lpClassName, ref str);
-            WindowName = str;
-            for (int i = 0; num == 0 && Globals.UseOffice2016 && i < Office2016Names.Count; i = checked(i + 1))
+            int hWnd = windowName == null ? 0 : Win32API.FindWindow(ref lpClassName, ref windowName);
+            WindowName = windowName;
+            for (int i = 0; hWnd == 0 && Globals.UseOffice2016 && i < Office2016Names.Count; i = checked(i + 1))
             {
                 string name = Office2016Names[i];
-                num = Win32API.FindWindow(ref lpClassName, ref name);
+                hWnd = Win32API.FindWindow(ref lpClassName, ref name);
             }
-            hWnd = num;
             if (hWnd != 0)
             {
                 Win32API.SetForegroundWindow(hWnd);
@@ -277,13 +240,13 @@ namespace WordTest
             WindowArray.Clear();
             Search_List();
             bool result = false;
-            int num;
+            int window;
             if (!Globals.UseOffice2016)
             {
-                int num2 = checked(WindowArray.Count - 1);
-                for (num = 0; num <= num2; num = checked(num + 1))
+                int lastWindow = checked(WindowArray.Count - 1);
+                for (window = 0; window <= lastWindow; window = checked(window + 1))
                 {
-                    if (Operators.ConditionalCompareObjectEqual(WindowArray[num], WindowName, false))
+                    if (Operators.ConditionalCompareObjectEqual(WindowArray[window], WindowName, false))
                     {
                         result = true;
                         return result;
@@ -292,15 +255,15 @@ namespace WordTest
             }
             if (Globals.UseOffice2016)
             {
-                int num3 = checked(WindowArray.Count - 1);
-                for (num = 0; num <= num3; num = checked(num + 1))
+                int lastWindow = checked(WindowArray.Count - 1);
+                for (window = 0; window <= lastWindow; window = checked(window + 1))
                 {
-                    int num4 = checked(Office2016Names.Count - 1);
-                    for (int i = 0; i <= num4; i = checked(i + 1))
+                    int lastName = checked(Office2016Names.Count - 1);
+                    for (int i = 0; i <= lastName; i = checked(i + 1))
                     {
                         // Empty window titles are excluded, so an empty entry in Office2016Names
                         // cannot match an untitled window.
-                        if (Conversions.ToBoolean(Operators.AndObject(Operators.CompareString(WindowArray[num].ToString(), "", false) != 0, Operators.CompareObjectEqual(WindowArray[num], Office2016Names[i], false))))
+                        if (Conversions.ToBoolean(Operators.AndObject(Operators.CompareString(WindowArray[window].ToString(), "", false) != 0, Operators.CompareObjectEqual(WindowArray[window], Office2016Names[i], false))))
                         {
                             result = true;
                             return result;
@@ -323,48 +286,48 @@ namespace WordTest
                 Globals.office2010WatchFiles.Columns.Add("Applikation");
                 Globals.office2010WatchFiles.Columns.Add("WindowName");
                 DataRow dataRow = Globals.office2010WatchFiles.NewRow();
-                dataRow[0] = ("Word");
-                dataRow[1] = ("[Filename] - Word");
+                dataRow[0] = "Word";
+                dataRow[1] = "[Filename] - Word";
                 Globals.office2010WatchFiles.Rows.Add(dataRow);
                 dataRow = Globals.office2010WatchFiles.NewRow();
-                dataRow[0] = ("Word");
-                dataRow[1] = ("[Filename] [Kompatibilitätsmodus] - Word");
+                dataRow[0] = "Word";
+                dataRow[1] = "[Filename] [Kompatibilitätsmodus] - Word";
                 Globals.office2010WatchFiles.Rows.Add(dataRow);
                 dataRow = Globals.office2010WatchFiles.NewRow();
-                dataRow[0] = ("Word");
-                dataRow[1] = ("[Filename] (Seitenansicht) - Word");
+                dataRow[0] = "Word";
+                dataRow[1] = "[Filename] (Seitenansicht) - Word";
                 Globals.office2010WatchFiles.Rows.Add(dataRow);
                 dataRow = Globals.office2010WatchFiles.NewRow();
-                dataRow[0] = ("Word");
-                dataRow[1] = ("[Filename]");
+                dataRow[0] = "Word";
+                dataRow[1] = "[Filename]";
                 Globals.office2010WatchFiles.Rows.Add(dataRow);
                 dataRow = Globals.office2010WatchFiles.NewRow();
-                dataRow[0] = ("Word");
-                dataRow[1] = ("[Filename] [Kompatibilitätsmodus]");
+                dataRow[0] = "Word";
+                dataRow[1] = "[Filename] [Kompatibilitätsmodus]";
                 Globals.office2010WatchFiles.Rows.Add(dataRow);
                 dataRow = Globals.office2010WatchFiles.NewRow();
-                dataRow[0] = ("Word");
-                dataRow[1] = ("[Filename] (Seitenansicht)");
+                dataRow[0] = "Word";
+                dataRow[1] = "[Filename] (Seitenansicht)";
                 Globals.office2010WatchFiles.Rows.Add(dataRow);
                 dataRow = Globals.office2010WatchFiles.NewRow();
-                dataRow[0] = ("Word");
-                dataRow[1] = ("[Filename] - Kompatibilitätsmodus - Word");
+                dataRow[0] = "Word";
+                dataRow[1] = "[Filename] - Kompatibilitätsmodus - Word";
                 Globals.office2010WatchFiles.Rows.Add(dataRow);
                 dataRow = Globals.office2010WatchFiles.NewRow();
-                dataRow[0] = ("Word");
-                dataRow[1] = ("[Filename]  -  [Kompatibilitätsmodus]");
+                dataRow[0] = "Word";
+                dataRow[1] = "[Filename]  -  [Kompatibilitätsmodus]";
                 Globals.office2010WatchFiles.Rows.Add(dataRow);
                 dataRow = Globals.office2010WatchFiles.NewRow();
-                dataRow[0] = ("Word");
-                dataRow[1] = ("[Filename]  -  [Kompatibilitätsmodus] - Word");
+                dataRow[0] = "Word";
+                dataRow[1] = "[Filename]  -  [Kompatibilitätsmodus] - Word";
                 Globals.office2010WatchFiles.Rows.Add(dataRow);
                 dataRow = Globals.office2010WatchFiles.NewRow();
-                dataRow[0] = ("Word");
-                dataRow[1] = ("[Filename] - Kompatibilitätsmodus");
+                dataRow[0] = "Word";
+                dataRow[1] = "[Filename] - Kompatibilitätsmodus";
                 Globals.office2010WatchFiles.Rows.Add(dataRow);
                 dataRow = Globals.office2010WatchFiles.NewRow();
-                dataRow[0] = ("Word");
-                dataRow[1] = ("[Filename]  -  Kompatibilitätsmodus - Word");
+                dataRow[0] = "Word";
+                dataRow[1] = "[Filename]  -  Kompatibilitätsmodus - Word";
                 Globals.office2010WatchFiles.Rows.Add(dataRow);
 
             }
@@ -375,17 +338,14 @@ namespace WordTest
             // match on any of the four title variants.
             if (!Globals.UseOffice2016)
             {
-                object obj = ApplicationType;
-                bool flag = Operators.ConditionalCompareObjectEqual(obj, 1, false);
-                if (flag) {
+                if (Operators.ConditionalCompareObjectEqual(ApplicationType, 1, false)) {
                     WindowName = Filename + " - Microsoft Word";
                     WindowNameKompatibilitaet = Filename + " [Kompatibilitätsmodus] - Microsoft Word";
                     WindowNamePreview = Filename + " (Seitenansicht) - Microsoft Word";
                     WindowNameDC = Filename + " - DC";
                 }
                 else {
-                    flag = Operators.ConditionalCompareObjectEqual(obj, 2, false);
-                    if (flag) {
+                    if (Operators.ConditionalCompareObjectEqual(ApplicationType, 2, false)) {
                         WindowName = "Microsoft Excel - " + Filename;
                         WindowNameKompatibilitaet = "Microsoft Excel - " + Filename + "  [Kompatibilitätsmodus]";
                         // This overwrites the value assigned just above, so only this form is
@@ -395,8 +355,7 @@ namespace WordTest
                         WindowNameDC = Filename ?? "";
                     }
                     else {
-                        flag = Operators.ConditionalCompareObjectEqual(obj, 3, false);
-                        if (flag) {
+                        if (Operators.ConditionalCompareObjectEqual(ApplicationType, 3, false)) {
                             WindowName = Filename + " - Adobe Reader";
                             WindowNameKompatibilitaet = Filename + " - Adobe Reader";
                             WindowNamePreview = Filename + " - Adobe Reader";
@@ -405,10 +364,7 @@ namespace WordTest
 
                         }
                         else {
-                            flag = Operators.ConditionalCompareObjectEqual(obj, 4, false);
-                            if (flag) {
-                                WindowName = WindowName;
-                                WindowNamePreview = WindowNamePreview;
+                            if (Operators.ConditionalCompareObjectEqual(ApplicationType, 4, false)) {
                                 WindowNameDC = Filename ?? "";
                             }
                         }
@@ -421,9 +377,7 @@ namespace WordTest
             if (Globals.UseOffice2016) {
                 Office2016Names.Clear();
                 foreach (DataRow dataRow1 in Globals.office2010WatchFiles.Rows) {
-                    object obj2 = ApplicationType;
-                    bool flag2 = Operators.ConditionalCompareObjectEqual(obj2, 1, false);
-                    if (flag2) {
+                    if (Operators.ConditionalCompareObjectEqual(ApplicationType, 1, false)) {
                         // The column is looked up as "applikation", while it was created as
                         // "Applikation". DataRow column lookup by name falls back to a
                         // case-insensitive match.
@@ -431,14 +385,12 @@ namespace WordTest
                             Office2016Names.Add(dataRow1["WindowName"].ToString().Replace("[Filename]", Filename));
                     }
                     else {
-                        flag2 = Operators.ConditionalCompareObjectEqual(obj2, 2, false);
-                        if (flag2) {
+                        if (Operators.ConditionalCompareObjectEqual(ApplicationType, 2, false)) {
                             if (Operators.ConditionalCompareObjectEqual(dataRow1["applikation"], "Excel", false))
                                 Office2016Names.Add(dataRow1["WindowName"].ToString().Replace("[Filename]", Filename));
                         }
                         else {
-                            flag2 = Operators.ConditionalCompareObjectEqual(obj2, 3, false);
-                            if (flag2) {
+                            if (Operators.ConditionalCompareObjectEqual(ApplicationType, 3, false)) {
                                 if (Operators.ConditionalCompareObjectEqual(dataRow1["applikation"], "Adobe", false))
                                     Office2016Names.Add(dataRow1["WindowName"].ToString().Replace("[Filename]", Filename));
                             }
@@ -465,11 +417,8 @@ namespace WordTest
             // finds the document calls Start again at the end.
             MyTimer.Stop();
             bool DocFound = false;
-            int z;
-
-
-
-            int ix = 0;
+            int window;
+            int name = 0;
             WindowArray.Clear();
             Search_List();
             bool debug = Globals.Office2016Debug;
@@ -479,54 +428,45 @@ namespace WordTest
                 if (debug)
                     FileSystem.FileOpen(7, "h:\\office2016Windowlist.txt", OpenMode.Append);
             }
-            catch (Exception ex2) {
-                ProjectData.SetProjectError(ex2);
+            catch (Exception ex) {
+                ProjectData.SetProjectError(ex);
                 debug = false;
                 ProjectData.ClearProjectError();
             }
             try {
 
-                int num = checked(WindowArray.Count - 1);
-                for (z = 0; z <= num; z = checked(z + 1))
+                int lastWindow = checked(WindowArray.Count - 1);
+                for (window = 0; window <= lastWindow; window = checked(window + 1))
                 {
                     if (!Globals.UseOffice2016)
                     {
-                        if (Operators.ConditionalCompareObjectEqual(WindowArray[z], WindowName, false))
+                        if (Operators.ConditionalCompareObjectEqual(WindowArray[window], WindowName, false))
                             DocFound = true;
-                        if (Operators.ConditionalCompareObjectEqual(WindowArray[z], WindowNamePreview, false))
+                        if (Operators.ConditionalCompareObjectEqual(WindowArray[window], WindowNamePreview, false))
                             DocFound = true;
-                        if (Operators.ConditionalCompareObjectEqual(WindowArray[z], WindowNameDC, false))
+                        if (Operators.ConditionalCompareObjectEqual(WindowArray[window], WindowNameDC, false))
                             DocFound = true;
-                        if (Operators.ConditionalCompareObjectEqual(WindowArray[z], WindowNameKompatibilitaet, false))
+                        if (Operators.ConditionalCompareObjectEqual(WindowArray[window], WindowNameKompatibilitaet, false))
                             DocFound = true;
                     }
                     if (debug)
-                        FileSystem.WriteLine(7, new object[]
-                        {
-                        "EDOKA:-----------------------------------------------"
-                        });
+                        FileSystem.WriteLine(7, "EDOKA:-----------------------------------------------");
                     if (Globals.UseOffice2016)
                     {
-                        int num2 = checked(Office2016Names.Count - 1);
-                        for (ix = 0; ix <= num2; ix = checked(ix + 1))
+                        int lastName = checked(Office2016Names.Count - 1);
+                        for (name = 0; name <= lastName; name = checked(name + 1))
                         {
                             if (debug)
-                                FileSystem.WriteLine(7, new object[]
-                                {
-                                "EDOKA:" + Office2016Names[ix].ToString() + " - " +
-                                Office2016Names.Count.ToString()
-                                });
+                                FileSystem.WriteLine(7, "EDOKA:" + Office2016Names[name] + " - " +
+                                Office2016Names.Count.ToString());
                             // An empty title never counts as a match, because many system windows
                             // have no title. The inner loop stops at the first hit, and the check
                             // after it ends the window loop as well.
-                            if (Conversions.ToBoolean(Operators.AndObject(Operators.CompareString(WindowArray[z].ToString(), "", false) != 0, Operators.CompareObjectEqual(WindowArray[z], Office2016Names[ix], false))))
+                            if (Conversions.ToBoolean(Operators.AndObject(Operators.CompareString(WindowArray[window].ToString(), "", false) != 0, Operators.CompareObjectEqual(WindowArray[window], Office2016Names[name], false))))
                             {
                                 DocFound = true;
                                 if (debug)
-                                    FileSystem.WriteLine(7, new object[]
-                                    {
-                                    "--->DocFound:" + WindowArray[z].ToString() + "/" + Office2016Names[ix]
-                                    });
+                                    FileSystem.WriteLine(7, "--->DocFound:" + WindowArray[window].ToString() + "/" + Office2016Names[name]);
                                 break;
                             }
                         }
@@ -537,13 +477,10 @@ namespace WordTest
                     try
                     {
                         if (debug)
-                            FileSystem.WriteLine(7, new object[]
-                            {
-                            WindowArray[z]
-                            });
+                            FileSystem.WriteLine(7, WindowArray[window]);
                     }
-                    catch (Exception ex2) {
-                        ProjectData.SetProjectError(ex2);
+                    catch (Exception ex) {
+                        ProjectData.SetProjectError(ex);
                         ProjectData.ClearProjectError();
                     }
 
@@ -551,10 +488,9 @@ namespace WordTest
             }
 
 
-            catch (Exception ex4)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex4);
-                Exception ex3 = ex4;
+                ProjectData.SetProjectError(ex);
                 ProjectData.ClearProjectError();
             }
 
@@ -566,20 +502,17 @@ namespace WordTest
                 try {
 
                     // The loop pumps messages 100,000 times before closing the debug file.
-                    z = 1;
+                    int pass = 1;
                     do
                     {
                         Application.DoEvents();
-                        z = checked(z + 1);
+                        pass = checked(pass + 1);
                     }
-                    while (z <= 100000);
-                    FileSystem.FileClose(new int[]
-                    {
-                    7
-                    });
+                    while (pass <= 100000);
+                    FileSystem.FileClose(7);
                 }
-                catch (Exception ex2) {
-                    ProjectData.SetProjectError(ex2);
+                catch (Exception ex) {
+                    ProjectData.SetProjectError(ex);
                     ProjectData.ClearProjectError();
                 }
             }
@@ -609,12 +542,7 @@ namespace WordTest
                     GC.WaitForPendingFinalizers();
 
                     
-                    // The handler is copied to a local first, so a handler removed on another
-                    // thread between the null check and the call cannot cause a null reference.
-                    DocumentClosedEventHandler documentClosedEvent = DocumentClosedEvent;
-                    if (documentClosedEvent != null) {
-                        documentClosedEvent.Invoke();
-                    }
+                    DocumentClosed?.Invoke();
 
                 }
                 else
@@ -622,10 +550,6 @@ namespace WordTest
             }
             else
                 MyTimer.Start();
-            // The value is local and reset each tick, so found state never carries over between
-            // ticks.
-            DocFound = false;
-
         }
 
         private void Search_List() {
@@ -653,12 +577,10 @@ namespace WordTest
             System.Text.StringBuilder sb = new System.Text.StringBuilder(STRING_BUFFER_LENGTH);
             Win32API.GetWindowText(hWnd, sb, STRING_BUFFER_LENGTH);
 
-            // This result is overwritten below, so every enumerated window, whether visible or
-            // hidden, ends up in WindowArray.
-            bool result = Win32API.GetWindow(hWnd, 4) != 0;
-            int num = Win32API.GetWindowLong(hWnd, -20);
-            result = true;
-            return result;
+            bool hasOwner = Win32API.GetWindow(hWnd, 4) != 0;
+            int exstyle = Win32API.GetWindowLong(hWnd, -20);
+            // Every enumerated window, whether visible or hidden, ends up in WindowArray.
+            return true;
         }
 
         [MethodImpl(MethodImplOptions.NoOptimization | MethodImplOptions.NoInlining)]
@@ -671,10 +593,7 @@ namespace WordTest
         void Close_Log()
         {
 
-            FileSystem.FileClose(new int[]
-            {
-                1
-            });
+            FileSystem.FileClose(1);
         }
 
         /// <summary>
@@ -682,14 +601,11 @@ namespace WordTest
         /// user of number 1 would collide.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoOptimization | MethodImplOptions.NoInlining)]
-        void Write_Log(string sin)
+        void Write_Log(string text)
         {
             open_log();
-            FileSystem.WriteLine(1, new object[]
-            {
-                DateAndTime.Now.ToShortDateString() + ":" + DateAndTime.Now.ToShortTimeString() + " - " + Filename +
-                " : " + sin
-            });
+            FileSystem.WriteLine(1, DateAndTime.Now.ToShortDateString() + ":" + DateAndTime.Now.ToShortTimeString() + " - " + Filename +
+                " : " + text);
             Close_Log();
         }
 

@@ -15,7 +15,7 @@ namespace WordTest
         public Form1()
         {
             Load += Form1_Load;
-            // The timer is assigned through its property, so Elapsed is wired to xx before the
+            // The timer is assigned through its property, so Elapsed is wired to BusyLoop before the
             // form is built; it ticks every 100 ms once started.
             MyTimer = new System.Timers.Timer(100d);
             InitializeComponent();
@@ -25,7 +25,7 @@ namespace WordTest
         private bool CreateDocument = true;
         private string Dokumentname;
         private string Dokument_To_Create;
-        private int i = 0;
+        private int DokumentNr = 0;
         private System.Collections.ArrayList WindowArray = new System.Collections.ArrayList();
 
         private void Button1_Click(object sender, EventArgs e)
@@ -39,13 +39,13 @@ namespace WordTest
         {
             // Each click gets the next number; checked arithmetic throws on overflow instead of
             // wrapping.
-            i = checked(i + 1);
+            DokumentNr = checked(DokumentNr + 1);
             Dokumentname = MySettingsProperty.Settings.Dokumentname;
             // Every "%" in the setting becomes the number, so "Doc%" on the third call yields
             // "Doc3"; without a "%" all documents share one name.
-            Dokumentname = Dokumentname.Replace("%", i.ToString());
+            Dokumentname = Dokumentname.Replace("%", DokumentNr.ToString());
             Write_Log("Gestartet");
-            w.dokumentID = i.ToString();
+            w.dokumentID = DokumentNr.ToString();
             w.DokumentName = Dokumentname;
             w.CreateDoc = true;
 
@@ -103,11 +103,11 @@ namespace WordTest
         }
 
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
-        private void Write_Log(string sin)
+        private void Write_Log(string text)
         {
             // Opening and closing around each line keeps the log file closed between entries.
             open_log();
-            FileSystem.WriteLine(1, DateAndTime.Now.ToShortDateString() + ":" + DateAndTime.Now.ToShortTimeString() + " - " + Dokumentname + " : " + sin);
+            FileSystem.WriteLine(1, DateAndTime.Now.ToShortDateString() + ":" + DateAndTime.Now.ToShortTimeString() + " - " + Dokumentname + " : " + text);
             Close_Log();
         }
 
@@ -171,7 +171,7 @@ namespace WordTest
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                var obj = new ElapsedEventHandler((a0, a1) => xx());
+                var obj = new ElapsedEventHandler((sender, e) => BusyLoop());
                 if (_MyTimer != null)
                 {
                     _MyTimer.Elapsed -= obj;
@@ -201,14 +201,13 @@ namespace WordTest
             }
         }
 
-        public void xx()
+        public void BusyLoop()
         {
             // bit schleife zum testen reagiert die mashine mit deaktivierten doEvents noch auf Email z.b ?
             long u = 1L;
             // Counts to 100,000,000 without yielding, to keep the CPU busy.
             do
             {
-                u = u;
                 u = checked(u + 1L);
             }
             while (u <= 100000000L);
