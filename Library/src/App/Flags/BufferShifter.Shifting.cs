@@ -1,9 +1,3 @@
-using System;
-using System.Net.Mail;
-using System.Runtime.CompilerServices;
-using System.Web;
-using System.Web.UI;
-
 namespace App.Flags
 {
     internal partial class BufferShifter : EditorBase
@@ -16,13 +10,8 @@ namespace App.Flags
 
             while (i < end - 1)
             {
-                // first[i] = first[i + 1];
                 first[i] = first[i + 1];
-
-                // second[i] = second[i + 1];
                 second[i] = second[i + 1];
-
-                // i++;
                 i++;
             }
         }
