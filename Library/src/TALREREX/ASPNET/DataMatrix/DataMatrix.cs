@@ -1,6 +1,5 @@
 namespace TALREREX.ASPNET.DataMatrix
 {
-    using System.Web;
     #region enumOrientation
     /// <summary>
     /// Rotation is clockwise in quarter turns, with or0 as the default first member.
