@@ -1,6 +1,3 @@
-using System.Runtime.CompilerServices;
-
-
 namespace TALREREX.PDF417PC
 {
 	/// <summary>
