@@ -1,5 +1,3 @@
-using TALREREX.PDF417SP;
-
 namespace TALREREX.PDF417SP
 {
 	/// <summary>
