@@ -342,27 +342,27 @@ namespace Versandstrasse
 
                 writelog("Nach OfficeToPDF");
 
-                DB dD0 = new DB(connectionstring);
+                DB db = new DB(connectionstring);
                 
-                dD0.clear_parameter();
-                dD0.add_parameter("@dokumentid", dokumentid);
+                db.clear_parameter();
+                db.add_parameter("@dokumentid", dokumentid);
                 if (sb != null)
                 {
-                    dD0.add_parameter("@doktyp", sb.dokumenttypnr.ToString());
+                    db.add_parameter("@doktyp", sb.dokumenttypnr.ToString());
                 }
                 // Only the first row of the first table is read, so the procedure must return at
                 // least one row. The logo values here are used only when no script XML is present.
-                dD0.Get_Tabledata("ondoc_get_versandstrasse_parameter", true, false, null);
+                db.Get_Tabledata("ondoc_get_versandstrasse_parameter", true, false, null);
                 var vscript = new versandscript();
 
-                logo = Convert.ToBoolean(dD0.dsdaten.Tables[0].Rows[0]["logo"]);
-                color = Convert.ToBoolean(dD0.dsdaten.Tables[0].Rows[0]["logocolor"]);
-                top = Convert.ToInt32(dD0.dsdaten.Tables[0].Rows[0]["logotop"]);
-                left = Convert.ToInt32(dD0.dsdaten.Tables[0].Rows[0]["logoleft"]);
-                height = Convert.ToInt32(dD0.dsdaten.Tables[0].Rows[0]["logoheight"]);
-                width = Convert.ToInt32(dD0.dsdaten.Tables[0].Rows[0]["logowidth"]);
-                pages = dD0.dsdaten.Tables[0].Rows[0]["pages"].ToString();
-                xml = dD0.dsdaten.Tables[0].Rows[0]["vscript"].ToString();
+                logo = Convert.ToBoolean(db.dsdaten.Tables[0].Rows[0]["logo"]);
+                color = Convert.ToBoolean(db.dsdaten.Tables[0].Rows[0]["logocolor"]);
+                top = Convert.ToInt32(db.dsdaten.Tables[0].Rows[0]["logotop"]);
+                left = Convert.ToInt32(db.dsdaten.Tables[0].Rows[0]["logoleft"]);
+                height = Convert.ToInt32(db.dsdaten.Tables[0].Rows[0]["logoheight"]);
+                width = Convert.ToInt32(db.dsdaten.Tables[0].Rows[0]["logowidth"]);
+                pages = db.dsdaten.Tables[0].Rows[0]["pages"].ToString();
+                xml = db.dsdaten.Tables[0].Rows[0]["vscript"].ToString();
 
 
 
@@ -529,7 +529,6 @@ namespace Versandstrasse
                     Stream = null;
 
 
-                    vscript.FinalDoc = vscript.FinalDoc;
                     MS = null;
                 }
                 else
@@ -576,16 +575,16 @@ namespace Versandstrasse
 
 
 
-            var MultipleSplit = new PdfDocument(); var singlepagedocument = new PdfDocument();
+            var firstPart = new PdfDocument(); var secondPart = new PdfDocument();
 
 
             foreach (var page in matchesPosition.Keys)
             {
                 if (matchesPosition[page].Count > 0)
                 {
-                    MultipleSplit.ImportPage(inputDoc, page);
+                    firstPart.ImportPage(inputDoc, page);
                     // ImportPageRange takes a start and an end index: every page after the match.
-                    singlepagedocument.ImportPageRange(inputDoc, page + 1, inputDoc.Pages.Count - 1);
+                    secondPart.ImportPageRange(inputDoc, page + 1, inputDoc.Pages.Count - 1);
                 }
 
             }
@@ -594,7 +593,7 @@ namespace Versandstrasse
 
 
             var Stream = new MemoryStream();
-            MultipleSplit.Save(Stream);
+            firstPart.Save(Stream);
             var Byt = Stream.ToArray();
             vscript.dokuments[0].sourcedokument = Convert.ToBase64String(Byt);
 
@@ -602,7 +601,7 @@ namespace Versandstrasse
             Stream = null;
 
             var hMemoryStream = new MemoryStream();
-            singlepagedocument.Save(hMemoryStream);
+            secondPart.Save(hMemoryStream);
             var x = hMemoryStream.ToArray();
             vscript.dokuments[1].sourcedokument = Convert.ToBase64String(x);
             hMemoryStream.Close();
@@ -629,9 +628,9 @@ namespace Versandstrasse
             {
 
                 var sq = q.Split(':');
-                int bron = Convert.ToInt32(sq[0]);
-                int bil = Convert.ToInt32(sq[1]);
-                vscript.dokuments[bil - 1].sourcedokument = vscript.dokuments[bron - 1].sourcedokument;
+                int source = Convert.ToInt32(sq[0]);
+                int target = Convert.ToInt32(sq[1]);
+                vscript.dokuments[target - 1].sourcedokument = vscript.dokuments[source - 1].sourcedokument;
 
             }
         }
@@ -708,8 +707,7 @@ namespace Versandstrasse
 
             }
             // Font size is parsed as a whole number, so "8.5" throws. The default is Futura at 8.
-            PdfFont font = new PdfTrueTypeFont(new Font(fn, Convert.ToInt32(fs)));
-            font = null;
+            PdfFont font = null;
 
             if (tr.FontStyle == "")
             {
@@ -720,14 +718,14 @@ namespace Versandstrasse
             {
                 // Style words are matched case-insensitively anywhere in FontStyle and combined.
                 // For example, "bold,italic" gives Bold | Italic.
-                int o = 0;
+                int styleSet = 0;
                 System.Drawing.FontStyle fns = System.Drawing.FontStyle.Regular;
                 if (tr.FontStyle.ToUpper().Contains("BOLD"))
                 {
-                    if (o == 0)
+                    if (styleSet == 0)
                     {
                         fns = System.Drawing.FontStyle.Bold;
-                        o = 1;
+                        styleSet = 1;
                     }
                     else
                     {
@@ -736,10 +734,10 @@ namespace Versandstrasse
                 }
                 if (tr.FontStyle.ToUpper().Contains("ITALIC"))
                 {
-                    if (o == 0)
+                    if (styleSet == 0)
                     {
                         fns = System.Drawing.FontStyle.Italic;
-                        o = 1;
+                        styleSet = 1;
                     }
                     else
                     {
@@ -748,10 +746,10 @@ namespace Versandstrasse
                 }
                 if (tr.FontStyle.ToUpper().Contains("UNDERLINE"))
                 {
-                    if (o == 0)
+                    if (styleSet == 0)
                     {
                         fns = System.Drawing.FontStyle.Underline;
-                        o = 1;
+                        styleSet = 1;
                     }
                     else
                     {
@@ -760,10 +758,10 @@ namespace Versandstrasse
                 }
                 if (tr.FontStyle.ToUpper().Contains("STRIKEOUT"))
                 {
-                    if (o == 0)
+                    if (styleSet == 0)
                     {
                         fns = System.Drawing.FontStyle.Strikeout;
-                        o = 1;
+                        styleSet = 1;
                     }
                     else
                     {
@@ -779,13 +777,13 @@ namespace Versandstrasse
             Dictionary<int, List<RectangleF>> matchesPosition = new Dictionary<int, List<RectangleF>>();
             document.FindText(texttoreplace, out matchesPosition);
 
-            PdfSolidBrush Pd = new PdfSolidBrush(Color.White);
+            PdfSolidBrush boxBrush = new PdfSolidBrush(Color.White);
             try
             {
                 // A BGColor name that cannot be read is ignored, and the box stays white.
                 if (tr.BGColor != "")
                 {
-                    Pd = new PdfSolidBrush(Color.FromName(tr.BGColor));
+                    boxBrush = new PdfSolidBrush(Color.FromName(tr.BGColor));
                 }
             }
             catch
@@ -812,7 +810,7 @@ namespace Versandstrasse
                     // text at 2 points left and 3 points above the match origin.
                     Page.Graphics.DrawRectangle(PdfBrushes.White, bound);  //weißes Rechteck
 
-                    Page.Graphics.DrawRectangle(Pd, bound1);  //Rechteckrand 
+                    Page.Graphics.DrawRectangle(boxBrush, bound1);  //Rechteckrand 
 
                     //******* Text rein schreiben
 
@@ -850,9 +848,9 @@ namespace Versandstrasse
         /// <summary>
         /// Returns the response body as text, or "" on any non-OK status or exception.
         /// </summary>
-        private string get_image(int imageid, int width, int heigh, string resturi, string apikey)
+        private string get_image(int imageid, int width, int height, string resturi, string apikey)
         {
-            string rest_url = resturi + "API/GetImageAsBase64?imageid=" + imageid.ToString() + "&ImageWidth=" + width.ToString() + "&ImageHeight=" + heigh.ToString();
+            string rest_url = resturi + "API/GetImageAsBase64?imageid=" + imageid.ToString() + "&ImageWidth=" + width.ToString() + "&ImageHeight=" + height.ToString();
             var httpWReq = WebRequest.Create(rest_url) as HttpWebRequest;
             httpWReq.Method = "GET";
             httpWReq.Headers["Authorization"] = "Bearer " + apikey;
@@ -1014,7 +1012,6 @@ namespace Versandstrasse
             int rotation)
         {
             string zusammen = txt;
-            zusammen = txt;
             using var bmp = new System.Drawing.Bitmap(width, height);
             using var graphics = System.Drawing.Graphics.FromImage(bmp);
             // GDI+ gives a new bitmap the screen's resolution, which RotateImage copies; Mono's
@@ -1051,8 +1048,8 @@ namespace Versandstrasse
             float nPercentW = 0;
             float nPercentH = 0;
 
-            nPercentW = ((float)size.Width / (float)sourceWidth);
-            nPercentH = ((float)size.Height / (float)sourceHeight);
+            nPercentW = (float)size.Width / sourceWidth;
+            nPercentH = (float)size.Height / sourceHeight;
 
             nPercent = System.Math.Min(nPercentW, nPercentH);
 
@@ -1060,13 +1057,13 @@ namespace Versandstrasse
             int destHeight = (int)(sourceHeight * nPercent);
 
             System.Drawing.Bitmap b = new System.Drawing.Bitmap(destWidth, destHeight);
-            System.Drawing.Graphics g = System.Drawing.Graphics.FromImage((System.Drawing.Image)b);
+            System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(b);
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 
             g.DrawImage(imgToResize, 0, 0, destWidth, destHeight);
             g.Dispose();
 
-            return (System.Drawing.Image)b;
+            return b;
         }
 
 
