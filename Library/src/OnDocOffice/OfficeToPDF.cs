@@ -2,11 +2,7 @@ using System;
 using Database;
 using System.IO;
 using Helper;
-using System.Runtime.InteropServices;
-using System.Security.Permissions;
-using System.Runtime.CompilerServices;
 using Model;
-using Microsoft.Office.Interop.Excel;
 
 
 namespace OnDocOffice
@@ -22,8 +18,7 @@ namespace OnDocOffice
         public string word_to_pdf(string dokumentid, string connectionstring ,string tempdir)
         {
             Database.DB DB = new Database.DB(connectionstring);
-            clsdok dok=new clsdok("","","","");
-            dok = DB.GetDocumentAsBase64(dokumentid);
+            clsdok dok = DB.GetDocumentAsBase64(dokumentid);
 
             string sql = "SELECT dbo.dokumenttyp.ErstellungInOffice, isnull(vsconvertsf,0) as vsconvertsf FROM dbo.dokument INNER JOIN  dbo.dokumenttyp ON dbo.dokument.dokumenttypnr = dbo.dokumenttyp.dokumenttypnr where dbo.dokument.dokumentid=@dokumentid";
             DB.clear_parameter();
@@ -65,9 +60,6 @@ namespace OnDocOffice
             {
                 FileHelper.SaveBase64ToFile(dok.dokument, filename);
                 WdApp = new Microsoft.Office.Interop.Word.Application();
-                // This object is replaced at once by the document opened on the next line.
-                WdDoc = new Microsoft.Office.Interop.Word.Document();
-
                 WdDoc = WdApp.Documents.Open(filename);
 
                 WdApp.ActiveDocument.EmbedTrueTypeFonts = true;       
@@ -120,7 +112,7 @@ namespace OnDocOffice
                 }
                 try
                 {
-                    File.Delete(filename_pdf.ToString());
+                    File.Delete(filename_pdf);
                 }
                 catch
                 {
