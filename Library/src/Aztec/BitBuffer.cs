@@ -88,9 +88,7 @@ namespace Aztec
             }
             else
             {
-                string text = bitText;
-                string textCopy = bitText;
-                lastBits = text.Substring(textCopy.Length - bits, bits);
+                lastBits = bitText.Substring(bitText.Length - bits, bits);
                 bitText = bitText.Substring(0, bitText.Length - bits);
             }
             result = ReadBinaryValue();

@@ -10,14 +10,14 @@ namespace TALREREX.AztecPC
 		private const int DIGIT = 5;
 		private const int AUTO = 0;
 		private const int BYTES = 1;
-		private short m_gLayer_I;
-		private short m_gLayer_J;
+		private short m_gSymbolID;
+		private short m_gSymbolCount;
 		private bool m_gbAddSA;
 		private int str_size;
-		private int Bit_I;
-		private int encode_mode;
-		private int m_gBitsXY;
-		private int m_gBOidx;
+		private int size_index;
+		private int codeword_count;
+		private int m_rows;
+		private int m_columns;
 		private bool m_demo = true;
 		private int g_mode_id = 1;
 		private int m_format = 0;
@@ -27,10 +27,10 @@ namespace TALREREX.AztecPC
 		private char[] Str = new char[20000];
 		private int[] d_cp = new int[3000];
 		private int[] TotBarr = new int[4000];
-		BitBuffer BarList = new BitBuffer();
+		BitBuffer CodewordBits = new BitBuffer();
 		BitBuffer BitOut = new BitBuffer();
-		BitBuffer BOout = new BitBuffer();
-		AztecMatrix BM = new AztecMatrix();
+		BitBuffer ModeMessage = new BitBuffer();
+		AztecMatrix Matrix = new AztecMatrix();
 		private static readonly int[,] UnitSize = new int[,]{
 			{
 				1,
@@ -772,13 +772,10 @@ namespace TALREREX.AztecPC
 		/// </summary>
 		private void binary_shift(int codeWord, BitBuffer txt)
 		{
-			// This value is overwritten at once; encode_mode ends up counting the codewords
-			// written into TotBarr.
-			encode_mode = txt.getLength() / codeWord * 2;
-			encode_mode = 0;
+			// codeword_count ends up counting the codewords written into TotBarr.
+			codeword_count = 0;
 			while (txt.getLength() > 0)
 			{
-				txt.getLength();
 				int code = txt.getAndRemoveBits(codeWord - 1);
 				if (code == 0)
 				{
@@ -792,7 +789,7 @@ namespace TALREREX.AztecPC
 				{
 					code = code * 2 + txt.getAndRemoveBits(1);
 				}
-				TotBarr[encode_mode++] = code;
+				TotBarr[codeword_count++] = code;
 			}
 		}
 		private int pow2(int k)
@@ -802,7 +799,7 @@ namespace TALREREX.AztecPC
 				p *= 2;
 			return p;
 		}
-		private int a_int(double v)
+		private int round_up(double v)
 		{
 			int i = (int) v;
 			if ((v - i) > 0F)
@@ -829,10 +826,10 @@ namespace TALREREX.AztecPC
 			BitOut.addBits(symbol_value(32, 1), 5);
 			BitOut.addBits(symbol_value(32, 1), 5);
 			int ii = 65;
-			ii = ii + m_gLayer_I - 1;
+			ii = ii + m_gSymbolID - 1;
 			BitOut.addBits(symbol_value(ii, 1), 5);
 			ii = 65;
-			ii = ii + m_gLayer_J - 1;
+			ii = ii + m_gSymbolCount - 1;
 			BitOut.addBits(symbol_value(ii, 1), 5);
 		}
 		private void Encode_Char()
@@ -931,43 +928,43 @@ namespace TALREREX.AztecPC
 		}
 		private void Encode_Other()
 		{
-			byte c__;
-			int codeit, n, len;
+			byte ch;
+			int code, char_mode, len;
 			BitOut.Init();
 			writeExGLI();
 
 			// Encoding starts in Upper; the values here match the UPPER..DIGIT constants and the
 			// ADT column indexes.
-			int current_mode = 1; // begin with Upper
+			int current_mode = UPPER;
 			int start = 0;
 			while (start < str_size)
 			{
-				c__ = (byte) SDATA[start];
-				codeit = symbol_value(c__, current_mode);
-				if (codeit >= 0)
+				ch = (byte) SDATA[start];
+				code = symbol_value(ch, current_mode);
+				if (code >= 0)
 				{
 					// Digit mode uses 4-bit codes; every other mode uses 5-bit codes.
-					if (current_mode == 5)
-						BitOut.addBits(codeit, 4);
+					if (current_mode == DIGIT)
+						BitOut.addBits(code, 4);
 					else
-						BitOut.addBits(codeit, 5);
+						BitOut.addBits(code, 5);
 					start++;
 					continue;
 				}
-				n = code_mode(c__);
-				if (n == -1) // byte code
+				char_mode = code_mode(ch);
+				if (char_mode == -1) // byte code
 				{
 					// A byte shift can only be issued from Upper, Lower or Mixed, so Punct latches
 					// back with 31 and Digit with 14 first.
-					if (current_mode == 4)
+					if (current_mode == PUNCT)
 					{
 						BitOut.addBits(31, 5);
-						current_mode = 1;
+						current_mode = UPPER;
 					}
-					else if (current_mode == 5)
+					else if (current_mode == DIGIT)
 					{
 						BitOut.addBits(14, 4);
-						current_mode = 1;
+						current_mode = UPPER;
 					}
 					// The byte run covers every following character that no text mode can encode,
 					// so one shift header serves the whole run.
@@ -976,275 +973,271 @@ namespace TALREREX.AztecPC
 					start += len;
 					continue;
 				}
-				codeit = symbol_value(c__, n);
-				if (current_mode == 1)
+				code = symbol_value(ch, char_mode);
+				if (current_mode == UPPER)
 				{
-					if (n == 2)
+					if (char_mode == LOWER)
 					{
 						BitOut.addBits(28, 5);
-						BitOut.addBits(codeit, 5);
-						current_mode = 2;
+						BitOut.addBits(code, 5);
+						current_mode = LOWER;
 					}
-					else if (n == 3)
+					else if (char_mode == MIXED)
 					{
 						BitOut.addBits(29, 5);
-						BitOut.addBits(codeit, 5);
-						current_mode = 3;
+						BitOut.addBits(code, 5);
+						current_mode = MIXED;
 					}
-					else if (n == 4)
+					else if (char_mode == PUNCT)
 					{
 						// Punctuation is reached with a one-character shift (0), so the current
 						// mode is kept.
 						BitOut.addBits(0, 5);
-						BitOut.addBits(codeit, 5);
+						BitOut.addBits(code, 5);
 					}
-					else if (n == 5)
+					else if (char_mode == DIGIT)
 					{
 						BitOut.addBits(30, 5);
-						BitOut.addBits(codeit, 4);
-						current_mode = 5;
+						BitOut.addBits(code, 4);
+						current_mode = DIGIT;
 					}
 
 				}
-				else if (current_mode == 2)
+				else if (current_mode == LOWER)
 				{
-					if (n == 1)
+					if (char_mode == UPPER)
 					{
 						BitOut.addBits(28, 5);
-						BitOut.addBits(codeit, 5);
+						BitOut.addBits(code, 5);
 					}
-					else if (n == 3)
+					else if (char_mode == MIXED)
 					{
 						BitOut.addBits(29, 5);
-						BitOut.addBits(codeit, 5);
-						current_mode = 3;
+						BitOut.addBits(code, 5);
+						current_mode = MIXED;
 					}
-					else if (n == 4)
+					else if (char_mode == PUNCT)
 					{
 						BitOut.addBits(0, 5);
-						BitOut.addBits(codeit, 5);
+						BitOut.addBits(code, 5);
 					}
-					else if (n == 5)
+					else if (char_mode == DIGIT)
 					{
 						BitOut.addBits(30, 5);
-						BitOut.addBits(codeit, 4);
-						current_mode = 5;
+						BitOut.addBits(code, 4);
+						current_mode = DIGIT;
 					}
 
 				}
-				else if (current_mode == 3)
+				else if (current_mode == MIXED)
 				{
-					if (n == 1)
+					if (char_mode == UPPER)
 					{
 						BitOut.addBits(29, 5);
-						BitOut.addBits(codeit, 5);
-						current_mode = 1;
+						BitOut.addBits(code, 5);
+						current_mode = UPPER;
 					}
-					else if (n == 2)
+					else if (char_mode == LOWER)
 					{
 						BitOut.addBits(28, 5);
-						BitOut.addBits(codeit, 5);
-						current_mode = 2;
+						BitOut.addBits(code, 5);
+						current_mode = LOWER;
 					}
-					else if (n == 4)
+					else if (char_mode == PUNCT)
 					{
 						BitOut.addBits(30, 5);
-						BitOut.addBits(codeit, 5);
-						current_mode = 4;
+						BitOut.addBits(code, 5);
+						current_mode = PUNCT;
 					}
-					else if (n == 5)
+					else if (char_mode == DIGIT)
 					{
 						// From Mixed, Digit can only be reached through Upper, so two latch codes
 						// come before the digit.
 						BitOut.addBits(29, 5);
 						BitOut.addBits(30, 5);
-						BitOut.addBits(codeit, 4);
-						current_mode = 5;
+						BitOut.addBits(code, 4);
+						current_mode = DIGIT;
 					}
 
 				}
-				else if (current_mode == 4)
+				else if (current_mode == PUNCT)
 				{
-					if (n == 1)
+					if (char_mode == UPPER)
 					{
 						BitOut.addBits(31, 5);
-						BitOut.addBits(codeit, 5);
-						current_mode = 1;
+						BitOut.addBits(code, 5);
+						current_mode = UPPER;
 					}
-					else if (n == 2)
+					else if (char_mode == LOWER)
 					{
 						BitOut.addBits(31, 5);
 						BitOut.addBits(28, 5);
-						BitOut.addBits(codeit, 5);
-						current_mode = 2;
+						BitOut.addBits(code, 5);
+						current_mode = LOWER;
 					}
-					else if (n == 3)
+					else if (char_mode == MIXED)
 					{
 						BitOut.addBits(31, 5);
 						BitOut.addBits(29, 5);
-						BitOut.addBits(codeit, 5);
-						current_mode = 3;
+						BitOut.addBits(code, 5);
+						current_mode = MIXED;
 					}
-					else if (n == 5)
+					else if (char_mode == DIGIT)
 					{
 						BitOut.addBits(31, 5);
 						BitOut.addBits(30, 5);
-						BitOut.addBits(codeit, 4);
-						current_mode = 5;
+						BitOut.addBits(code, 4);
+						current_mode = DIGIT;
 					}
 
 				}
-				else if (current_mode == 5)
+				else if (current_mode == DIGIT)
 				{
-					if (n == 1)
+					if (char_mode == UPPER)
 					{
 						BitOut.addBits(14, 4);
-						BitOut.addBits(codeit, 5);
-						current_mode = 1;
+						BitOut.addBits(code, 5);
+						current_mode = UPPER;
 					}
-					else if (n == 2)
+					else if (char_mode == LOWER)
 					{
 						BitOut.addBits(14, 4);
 						BitOut.addBits(28, 5);
-						BitOut.addBits(codeit, 5);
-						current_mode = 2;
+						BitOut.addBits(code, 5);
+						current_mode = LOWER;
 					}
-					else if (n == 3)
+					else if (char_mode == MIXED)
 					{
 						BitOut.addBits(14, 4);
 						BitOut.addBits(29, 5);
-						BitOut.addBits(codeit, 5);
-						current_mode = 3;
+						BitOut.addBits(code, 5);
+						current_mode = MIXED;
 					}
-					else if (n == 4)
+					else if (char_mode == PUNCT)
 					{
 						BitOut.addBits(14, 4);
 						BitOut.addBits(0, 5);
-						BitOut.addBits(codeit, 5);
+						BitOut.addBits(code, 5);
 						// After a shift from Digit to Punct the mode is reset to Upper, matching
 						// the latch to Upper that comes first.
-						current_mode = 1;
+						current_mode = UPPER;
 					}
 
 				}
 				start++;
 			}
 		}
-		private int code_mode(int codeit)
+		private int code_mode(int code)
 		{
 			for (int i = 0; i < 32; i++)
 			{
-				if (ADT[i, UPPER] == codeit)
+				if (ADT[i, UPPER] == code)
 					return UPPER;
-				if (ADT[i, LOWER] == codeit)
+				if (ADT[i, LOWER] == code)
 					return LOWER;
-				if (ADT[i, MIXED] == codeit)
+				if (ADT[i, MIXED] == code)
 					return MIXED;
-				if (ADT[i, PUNCT] == codeit)
+				if (ADT[i, PUNCT] == code)
 					return PUNCT;
-				if (ADT[i, DIGIT] == codeit)
+				if (ADT[i, DIGIT] == code)
 					return DIGIT;
 			}
 
 			return -1;
 		}
-		private int RsEncode(int x, int y, int[] ClogBarr, int[] TotBCBarr, int log_data_size)
+		private int GfMultiply(int x, int y, int[] logTable, int[] expTable, int log_data_size)
 		{
 			if (x == 0 || y == 0)
 				return 0;
 			// Multiplication in the Galois field by adding logarithms; the modulus is the
 			// multiplicative group order, size - 1.
-			int Buffer = TotBCBarr[(ClogBarr[x] + ClogBarr[y]) % (log_data_size - 1)];
-			return Buffer;
+			return expTable[(logTable[x] + logTable[y]) % (log_data_size - 1)];
 		}
-		private void RsGenerate(int[] r__, int r_start, int check_count, int log_data_size, int prim_code)
+		private void RsGenerate(int[] codewords, int r_start, int check_count, int log_data_size, int prim_code)
 		{
-			int[] ClogBarr = new int[log_data_size];
-			int[] TotBCBarr = new int[log_data_size];
-			// Log of zero is undefined; callers never look it up because RsEncode returns 0 for a
+			int[] logTable = new int[log_data_size];
+			int[] expTable = new int[log_data_size];
+			// Log of zero is undefined; callers never look it up because GfMultiply returns 0 for a
 			// zero operand first.
-			ClogBarr[0] = 1 - log_data_size;
-			TotBCBarr[0] = 1;
+			logTable[0] = 1 - log_data_size;
+			expTable[0] = 1;
 			int i;
 			for (i = 1; i < log_data_size; i++)
 			{
-				TotBCBarr[i] = TotBCBarr[i - 1] * 2;
+				expTable[i] = expTable[i - 1] * 2;
 				// Doubling that passes the field size is reduced by XOR with the primitive
 				// polynomial, keeping every value inside the field.
-				if (TotBCBarr[i] >= log_data_size)
-					TotBCBarr[i] = TotBCBarr[i] ^ prim_code;
-				ClogBarr[TotBCBarr[i]] = i;
+				if (expTable[i] >= log_data_size)
+					expTable[i] = expTable[i] ^ prim_code;
+				logTable[expTable[i]] = i;
 			}
-			int[] temp = new int[check_count + 1];
+			int[] generator = new int[check_count + 1];
 			for (int j = 1; j <= check_count; j++)
-				temp[j] = 0;
-			temp[0] = 1;
+				generator[j] = 0;
+			generator[0] = 1;
 			// Builds the generator polynomial coefficients as the product of (x - alpha^k) for k =
 			// 1..check_count.
 			for (int k = 1; k <= check_count; k++)
 			{
-				temp[k] = temp[k - 1];
+				generator[k] = generator[k - 1];
 				for (int l = k - 1; l >= 1; l--)
 				{
-					temp[l] = temp[l - 1] ^ RsEncode(temp[l], TotBCBarr[k], ClogBarr, TotBCBarr, log_data_size);
+					generator[l] = generator[l - 1] ^ GfMultiply(generator[l], expTable[k], logTable, expTable, log_data_size);
 				}
-				temp[0] = RsEncode(temp[0], TotBCBarr[k], ClogBarr, TotBCBarr, log_data_size);
+				generator[0] = GfMultiply(generator[0], expTable[k], logTable, expTable, log_data_size);
 			}
 			// Check positions from r_start up to r_start + check_count are cleared first; the
 			// array must hold check_count + 1 entries past r_start.
 			for (int count_i = r_start; count_i <= r_start + check_count; count_i++)
 			{
-				r__[count_i] = 0;
+				codewords[count_i] = 0;
 			}
 			// Polynomial division over the data symbols leaves the remainder, i.e. the check
 			// codewords, in place after the data.
 			for (int i2 = 0; i2 < r_start; i2++)
 			{
-				int i3 = r__[r_start] ^ r__[i2];
+				int feedback = codewords[r_start] ^ codewords[i2];
 				for (int k2 = 0; k2 < check_count; k2++)
 				{
-					r__[r_start + k2] = r__[r_start + k2 + 1] ^ RsEncode(i3, temp[check_count - k2 - 1], ClogBarr, TotBCBarr, log_data_size);
+					codewords[r_start + k2] = codewords[r_start + k2 + 1] ^ GfMultiply(feedback, generator[check_count - k2 - 1], logTable, expTable, log_data_size);
 				}
 			}
 		}
-		private void set_mode_layer(int gl, int TotBarr, bool ggs)
+		private void set_mode_layer(int layers, int codewordCount, bool compact)
 		{
-			BOout.Init();
-			int lll;
-			int[] nn;
+			ModeMessage.Init();
+			int[] words;
 			int ii;
 			// Compact mode message: 2 bits of layers and 6 bits of codeword count form two 4-bit
 			// words plus five check words, 28 bits in all.
-			if (ggs)
+			if (compact)
 			{
-				BOout.addBits(gl - 1, 2);
-				lll = TotBarr - 1;
-				BOout.addBits(lll, 6);
-				nn = new int[8];
-				nn[0] = BOout.getAndRemoveBits(4);
-				nn[1] = BOout.getAndRemoveBits(4);
-				RsGenerate(nn, 2, 5, 16, 19);
+				ModeMessage.addBits(layers - 1, 2);
+				ModeMessage.addBits(codewordCount - 1, 6);
+				words = new int[8];
+				words[0] = ModeMessage.getAndRemoveBits(4);
+				words[1] = ModeMessage.getAndRemoveBits(4);
+				RsGenerate(words, 2, 5, 16, 19);
 				for (ii = 0; ii < 7; ii++)
 				{
-					BOout.addBits(nn[ii], 4);
+					ModeMessage.addBits(words[ii], 4);
 				}
 			}
 			else
 			{
 				// Full mode message: 5 bits of layers and 11 bits of count form four 4-bit words
 				// plus six check words, 40 bits in all.
-				BOout.addBits(gl - 1, 5);
-				int ff = TotBarr - 1;
-				BOout.addBits(ff, 11);
-				int[] ccc = new int[11];
-				ccc[0] = BOout.getAndRemoveBits(4);
-				ccc[1] = BOout.getAndRemoveBits(4);
-				ccc[2] = BOout.getAndRemoveBits(4);
-				ccc[3] = BOout.getAndRemoveBits(4);
-				RsGenerate(ccc, 4, 6, 16, 19);
+				ModeMessage.addBits(layers - 1, 5);
+				ModeMessage.addBits(codewordCount - 1, 11);
+				words = new int[11];
+				words[0] = ModeMessage.getAndRemoveBits(4);
+				words[1] = ModeMessage.getAndRemoveBits(4);
+				words[2] = ModeMessage.getAndRemoveBits(4);
+				words[3] = ModeMessage.getAndRemoveBits(4);
+				RsGenerate(words, 4, 6, 16, 19);
 				for (int i = 0; i < 10; i++)
 				{
-					BOout.addBits(ccc[i], 4);
+					ModeMessage.addBits(words[i], 4);
 				}
 			}
 		}
@@ -1261,49 +1254,48 @@ namespace TALREREX.AztecPC
 			}
 			// Total bits needed when data takes (100 - level) percent of the symbol. Example: 200
 			// data bits at level 23 gives ceil(20000 / 77) = 260.
-			int nc_count = a_int(BitOut.getLength() * 100.0 / (100 - m_level));
+			int nc_count = round_up(BitOut.getLength() * 100.0 / (100 - m_level));
 
-			double aa = 300;
 			// Extra headroom counted in codewords: at level 23, ceil(300 / 77) = 4 codewords,
 			// scaled below by the codeword width of the size tried.
-			int NCMAX = a_int(aa / (100 - m_level));
+			int NCMAX = round_up(300.0 / (100 - m_level));
 			if (m_format == AUTO)
-				Bit_I = 0;
+				size_index = 0;
 			else
-				Bit_I = m_format - 1;
+				size_index = m_format - 1;
 
 			int DMAX = 0;
 			// Sizes are scanned upward from the preferred one until column 5 (total bit capacity)
 			// covers the need; a preferred format is a minimum, not a fixed size.
-			if (UnitSize[Bit_I, 5] < nc_count + NCMAX * UnitSize[Bit_I, 4])
+			if (UnitSize[size_index, 5] < nc_count + NCMAX * UnitSize[size_index, 4])
 			{
-				DMAX = Bit_I;
+				DMAX = size_index;
 				for (; DMAX < 36; DMAX++)
 					if (UnitSize[DMAX, 5] >= nc_count + NCMAX * UnitSize[DMAX, 4])
 					{
-						Bit_I = DMAX;
+						size_index = DMAX;
 						break;
 					}
 			}
 			if (DMAX == 36)
 				return false; // too much data for error correction level requested
 
-			int bits = UnitSize[Bit_I, 4];
-			// Data bits are regrouped into codewords of the chosen width; afterwards encode_mode
-			// holds the codeword count, not a mode.
+			int bits = UnitSize[size_index, 4];
+			// Data bits are regrouped into codewords of the chosen width; afterwards
+			// codeword_count holds their count.
 			binary_shift(bits, BitOut);
 			// The compact mode message counts at most 64 data codewords; more take the full
 			// four-layer size, whose codewords are as wide.
-			if (Bit_I == 6 && encode_mode > 64)
-				Bit_I = 7;
+			if (size_index == 6 && codeword_count > 64)
+				size_index = 7;
 
 			// Column 3 is the total codeword capacity; what is left after the data becomes check
 			// codewords, and never goes below zero.
-			int AD_ = UnitSize[Bit_I, 3] - encode_mode;
-			if (AD_ < 0)
-				AD_ = 0;
+			int check_count = UnitSize[size_index, 3] - codeword_count;
+			if (check_count < 0)
+				check_count = 0;
 			DMAX = 0;
-			for (; DMAX < encode_mode; DMAX++)
+			for (; DMAX < codeword_count; DMAX++)
 				d_cp[DMAX] = TotBarr[DMAX];
 			// The field polynomial matches the codeword width: 6, 8, 10 or 12 bits, giving fields
 			// of 64, 256, 1024 or 4096 elements.
@@ -1314,28 +1306,28 @@ namespace TALREREX.AztecPC
 				gf = 1033;
 			if (bits == 12)
 				gf = 4201;
-			if (AD_ > 0)
+			if (check_count > 0)
 			{
-				RsGenerate(d_cp, encode_mode, AD_, pow2(bits), gf);
+				RsGenerate(d_cp, codeword_count, check_count, pow2(bits), gf);
 			}
-			BarList.Init();
+			CodewordBits.Init();
 			DMAX = 0;
-			for (; DMAX < encode_mode + AD_; DMAX++)
+			for (; DMAX < codeword_count + check_count; DMAX++)
 			{
-				BarList.addBits(d_cp[DMAX], bits);
+				CodewordBits.addBits(d_cp[DMAX], bits);
 			}
 			// Table rows 0, 2, 4 and 6 are the compact forms; the others use the full layout with
 			// a longer mode message.
-			bool compact = Bit_I == 0 || Bit_I == 2 || Bit_I == 4 || Bit_I == 6;
-			BM.Init(UnitSize[Bit_I, 1], UnitSize[Bit_I, 2], compact);
+			bool compact = size_index == 0 || size_index == 2 || size_index == 4 || size_index == 6;
+			Matrix.Init(UnitSize[size_index, 1], UnitSize[size_index, 2], compact);
 			// The mode message carries the layer count and the data codeword count, so it must be
-			// built after binary_shift has set encode_mode.
-			set_mode_layer(UnitSize[Bit_I, 0], encode_mode, compact);
-			BM.placeModeMessage(BOout, compact);
-			BM.placeDominos(BarList, compact);
+			// built after binary_shift has set codeword_count.
+			set_mode_layer(UnitSize[size_index, 0], codeword_count, compact);
+			Matrix.placeModeMessage(ModeMessage, compact);
+			Matrix.placeDominos(CodewordBits, compact);
 			return true;
 		}
-		private void cleanMore()
+		private void handle_tilde()
 		{
 			int m = 0;
 			int strL = str_size;
@@ -1383,8 +1375,8 @@ namespace TALREREX.AztecPC
 				m_gbAddSA = false;
 				return ;
 			}
-			m_gLayer_I = (short) SymbolID;
-			m_gLayer_J = (short) SymbolCount;
+			m_gSymbolID = (short) SymbolID;
+			m_gSymbolCount = (short) SymbolCount;
 
 		}
 		public bool GetPatternData(ref char[] Buffer, ref long Size, ref int Rows, ref int Columns)
@@ -1407,7 +1399,7 @@ namespace TALREREX.AztecPC
 				Str[str_size++] = 'o';
 			}
 			if (m_handleTilde)
-				cleanMore();
+				handle_tilde();
 			else
 			{
 				int i;
@@ -1427,30 +1419,30 @@ namespace TALREREX.AztecPC
 				str_size = spIndex;
 				return true;
 			}
-			m_gBitsXY = BM.getMaxY() - BM.getMinY() + 1;
-			m_gBOidx = BM.getMaxX() - BM.getMinX() + 1;
+			m_rows = Matrix.getMaxY() - Matrix.getMinY() + 1;
+			m_columns = Matrix.getMaxX() - Matrix.getMinX() + 1;
 			// If the caller's buffer is too small, only the required Size, Rows and Columns are
 			// filled in and false is returned; the caller can allocate Size chars and call again.
-			if (Size < m_gBitsXY * m_gBOidx)
+			if (Size < m_rows * m_columns)
 			{
-				Size = m_gBitsXY * m_gBOidx;
-				Rows = m_gBitsXY;
-				Columns = m_gBOidx;
+				Size = m_rows * m_columns;
+				Rows = m_rows;
+				Columns = m_columns;
 				ret = false;
 			}
 			else
 			{
 
-				Size = m_gBitsXY * m_gBOidx;
-				Rows = m_gBitsXY;
-				Columns = m_gBOidx;
+				Size = m_rows * m_columns;
+				Rows = m_rows;
+				Columns = m_columns;
 				ret = true;
 				long ibuf = 0;
-				for (int y = BM.getMinY(); y <= BM.getMaxY(); y++)
+				for (int y = Matrix.getMinY(); y <= Matrix.getMaxY(); y++)
 				{
-					for (int x = BM.getMinX(); x <= BM.getMaxX(); x++)
+					for (int x = Matrix.getMinX(); x <= Matrix.getMaxX(); x++)
 					{
-						int State = BM.getValueAt(x, y);
+						int State = Matrix.getValueAt(x, y);
 						// Matrix states 1 and 3 are written as dark ('1'); every other state is
 						// light ('0'). Output is row-major, one char per module.
 						if (State == 1 || State == 3)

@@ -160,7 +160,7 @@ namespace Aztec
                 {
                     // Only the width × height corner is reset. Cells beyond it keep earlier values
                     // but lie outside min..max.
-                    matrix[n, i] = -1;
+                    matrix[n, i] = CellEmpty;
                 }
             }
             // Order matters: addGrids runs last and writes over every cell on the 16-module lines,
@@ -228,11 +228,11 @@ namespace Aztec
                     }
                     if ((distance + 1) % 2 == 0)
                     {
-                        setBit(i, j, 0);
+                        setBit(i, j, CellWhite);
                     }
                     else
                     {
-                        setBit(i, j, 1);
+                        setBit(i, j, CellBlack);
                     }
                 }
             }
@@ -246,18 +246,18 @@ namespace Aztec
                 size = 4;
             }
             // Marks sit in the ring just outside the finder's corners, three cells at each corner.
-            setBit(-1 * size - 1, size, 0);
-            setBit(-1 * size - 1, size + 1, 0);
-            setBit(-1 * size, size + 1, 0);
-            setBit(size + 1, size + 1, 0);
-            setBit(size + 1, size, 1);
-            setBit(size, size + 1, 0);
-            setBit(size + 1, -1 * size, 1);
-            setBit(size + 1, -1 * size - 1, 1);
-            setBit(size, -1 * size - 1, 0);
-            setBit(-1 * size, -1 * size - 1, 1);
-            setBit(-1 * size - 1, -1 * size - 1, 1);
-            setBit(-1 * size - 1, -1 * size, 1);
+            setBit(-1 * size - 1, size, CellWhite);
+            setBit(-1 * size - 1, size + 1, CellWhite);
+            setBit(-1 * size, size + 1, CellWhite);
+            setBit(size + 1, size + 1, CellWhite);
+            setBit(size + 1, size, CellBlack);
+            setBit(size, size + 1, CellWhite);
+            setBit(size + 1, -1 * size, CellBlack);
+            setBit(size + 1, -1 * size - 1, CellBlack);
+            setBit(size, -1 * size - 1, CellWhite);
+            setBit(-1 * size, -1 * size - 1, CellBlack);
+            setBit(-1 * size - 1, -1 * size - 1, CellBlack);
+            setBit(-1 * size - 1, -1 * size, CellBlack);
         }
 
         public void addGrids()
@@ -308,11 +308,11 @@ namespace Aztec
                 }
                 if (bs.getAndRemoveBits(1) == 0)
                 {
-                    setBit(x + i, y, 0);
+                    setBit(x + i, y, CellWhite);
                 }
                 else
                 {
-                    setBit(x + i, y, 1);
+                    setBit(x + i, y, CellBlack);
                 }
             }
             y = -n + 1;
@@ -325,11 +325,11 @@ namespace Aztec
                 }
                 if (bs.getAndRemoveBits(1) == 0)
                 {
-                    setBit(x, y + j, 0);
+                    setBit(x, y + j, CellWhite);
                 }
                 else
                 {
-                    setBit(x, y + j, 1);
+                    setBit(x, y + j, CellBlack);
                 }
             }
             y = n + 1;
@@ -347,11 +347,11 @@ namespace Aztec
                 }
                 if (bs.getAndRemoveBits(1) == 0)
                 {
-                    setBit(x + k, y, 0);
+                    setBit(x + k, y, CellWhite);
                 }
                 else
                 {
-                    setBit(x + k, y, 1);
+                    setBit(x + k, y, CellBlack);
                 }
             }
             y = -n + 2;
@@ -368,11 +368,11 @@ namespace Aztec
                 }
                 if (bs.getAndRemoveBits(1) == 0)
                 {
-                    setBit(x, y + l, 0);
+                    setBit(x, y + l, CellWhite);
                 }
                 else
                 {
-                    setBit(x, y + l, 1);
+                    setBit(x, y + l, CellBlack);
                 }
             }
         }
