@@ -20,12 +20,12 @@ namespace App.Flags
 
 		private void InsertChar(char[] buffer, int position, char character)
 		{
-			uint num = strlen(buffer);
+			uint length = strlen(buffer);
 			// Starting at the terminator's index shifts it right too, so the buffer needs one
 			// spare slot past it.
-			for (uint num2 = num; num2 > position; num2--)
+			for (uint i = length; i > position; i--)
 			{
-				buffer[num2] = buffer[num2 - 1];
+				buffer[i] = buffer[i - 1];
 			}
 
 			buffer[position] = character;

@@ -4,7 +4,7 @@ using System.Drawing.Printing;
 
 namespace App.Flags
 {
-    internal class CodeTable : BarcodeEncoding
+    internal partial class CodeTable : BarcodeEncoding
     {
         private const int ModeOn = 1;
         private const int ModeOff = 0;

@@ -27,7 +27,7 @@ namespace App.Flags
 			{
 				for (int j = 0; j < this.height; j++)
 				{
-					this.matrix[i, j] = -1;
+					this.matrix[i, j] = ValueUnset;
 				}
 			}
 			this.addFinder();
@@ -84,56 +84,55 @@ namespace App.Flags
 		/// </summary>
 		public void addFinder()
 		{
-			int num = 6;
+			int n = 6;
 			if (this.compact)
 			{
-				num = 4;
+				n = 4;
 			}
-			for (int i = -1 * num; i <= num; i++)
+			for (int i = -1 * n; i <= n; i++)
 			{
-				for (int j = -1 * num; j <= num; j++)
+				for (int j = -1 * n; j <= n; j++)
 				{
-					int num2 = System.Math.Abs(i);
-					int num3 = System.Math.Abs(j);
-					if (num3 > num2)
+					int distance = System.Math.Abs(i);
+					if (System.Math.Abs(j) > distance)
 					{
-						num2 = System.Math.Abs(j);
+						distance = System.Math.Abs(j);
 					}
-					if ((num2 + 1) % 2 == 0)
+					if ((distance + 1) % 2 == 0)
 					{
-						this.setBit(i, j, 0);
+						this.setBit(i, j, ValueWhite);
 					}
 					else
 					{
-						this.setBit(i, j, 1);
+						this.setBit(i, j, ValueBlack);
 					}
 				}
 			}
 		}
 
 		/// <summary>
-		/// The orientation marks sit on ring num+1, just outside the bullseye, around its corners.
+		/// The orientation marks sit on ring size+1, just outside the bullseye, around its corners.
 		/// Each corner gets a different black/white pattern so the corners can be told apart.
 		/// </summary>
 		public void addOrientationBits()
 		{
-			int num = 6;
+			int size = 6;
 			if (this.compact)
 			{
-				num = 4;
+				size = 4;
 			}
-			this.setBit(-1 * num - 1, num, 0);
-			this.setBit(-1 * num - 1, num + 1, 0);
-			this.setBit(-1 * num, num + 1, 0);
-			this.setBit(num + 1, num + 1, 0);
-			this.setBit(num + 1, num, 1);
-			this.setBit(num, num + 1, 0);
-			this.setBit(num + 1, -1 * num, 1);
-			this.setBit(num + 1, -1 * num - 1, 1);
-			this.setBit(num, -1 * num - 1, 0);
-			this.setBit(-1 * num, -1 * num - 1, 1);
-			this.setBit(-1 * num - 1, -1 * num - 1, 1);
-			this.setBit(-1 * num - 1, -1 * num, 1);
+			this.setBit(-1 * size - 1, size, ValueWhite);
+			this.setBit(-1 * size - 1, size + 1, ValueWhite);
+			this.setBit(-1 * size, size + 1, ValueWhite);
+			this.setBit(size + 1, size + 1, ValueWhite);
+			this.setBit(size + 1, size, ValueBlack);
+			this.setBit(size, size + 1, ValueWhite);
+			this.setBit(size + 1, -1 * size, ValueBlack);
+			this.setBit(size + 1, -1 * size - 1, ValueBlack);
+			this.setBit(size, -1 * size - 1, ValueWhite);
+			this.setBit(-1 * size, -1 * size - 1, ValueBlack);
+			this.setBit(-1 * size - 1, -1 * size - 1, ValueBlack);
+			this.setBit(-1 * size - 1, -1 * size, ValueBlack);
 		}
 
 		/// <summary>
@@ -174,89 +173,89 @@ namespace App.Flags
 		/// </summary>
 		public void placeModeMessage(BitBuffer bs, bool compact)
 		{
-			int num = 6;
-			int num2 = bs.getLength() / 4;
+			int n = 6;
+			int count = bs.getLength() / 4;
 			if (compact)
 			{
-				num = 4;
+				n = 4;
 			}
-			int num3 = -num - 1;
-			int num4 = -num + 1;
-			for (int i = 0; i < num2; i++)
+			int y = -n - 1;
+			int x = -n + 1;
+			for (int i = 0; i < count; i++)
 			{
 				// On a grid cell the start shifts by one, so every remaining bit on this side
 				// moves past the grid line.
-				if (this.getValueAt(num4 + i, num3) == 2 || this.getValueAt(num4 + i, num3) == 3)
+				if (this.getValueAt(x + i, y) == 2 || this.getValueAt(x + i, y) == 3)
 				{
-					num4++;
+					x++;
 				}
 				if (bs.getAndRemoveBits(1) == 0)
 				{
-					this.setBit(num4 + i, num3, 0);
+					this.setBit(x + i, y, ValueWhite);
 				}
 				else
 				{
-					this.setBit(num4 + i, num3, 1);
+					this.setBit(x + i, y, ValueBlack);
 				}
 			}
-			num3 = -num + 1;
-			num4 = num + 1;
-			for (int j = 0; j < num2; j++)
+			y = -n + 1;
+			x = n + 1;
+			for (int j = 0; j < count; j++)
 			{
-				if (this.getValueAt(num4, num3 + j) == 2 || this.getValueAt(num4, num3 + j) == 3)
+				if (this.getValueAt(x, y + j) == 2 || this.getValueAt(x, y + j) == 3)
 				{
-					num3++;
+					y++;
 				}
 				if (bs.getAndRemoveBits(1) == 0)
 				{
-					this.setBit(num4, num3 + j, 0);
+					this.setBit(x, y + j, ValueWhite);
 				}
 				else
 				{
-					this.setBit(num4, num3 + j, 1);
+					this.setBit(x, y + j, ValueBlack);
 				}
 			}
 			// Full symbols start the bottom and left runs one cell further out than compact ones.
-			num3 = num + 1;
-			num4 = -num + 2;
+			y = n + 1;
+			x = -n + 2;
 			if (compact)
 			{
-				num4 = -num + 1;
+				x = -n + 1;
 			}
-			for (int k = num2 - 1; k >= 0; k--)
+			for (int k = count - 1; k >= 0; k--)
 			{
-				if (this.getValueAt(num4 + k, num3) == 2 || this.getValueAt(num4 + k, num3) == 3)
+				if (this.getValueAt(x + k, y) == 2 || this.getValueAt(x + k, y) == 3)
 				{
-					num4--;
+					x--;
 				}
 				if (bs.getAndRemoveBits(1) == 0)
 				{
-					this.setBit(num4 + k, num3, 0);
+					this.setBit(x + k, y, ValueWhite);
 				}
 				else
 				{
-					this.setBit(num4 + k, num3, 1);
+					this.setBit(x + k, y, ValueBlack);
 				}
 			}
-			num3 = -num + 2;
+			y = -n + 2;
 			if (compact)
 			{
-				num3 = -num + 1;
+				y = -n + 1;
 			}
-			num4 = -num - 1;
-			for (int l = num2 - 1; l >= 0; l--)
+			x = -n - 1;
+			for (int l = count - 1; l >= 0; l--)
 			{
-				if (this.getValueAt(num4, num3 + l) == 2 || this.getValueAt(num4, num3 + l) == 3)
+				if (this.getValueAt(x, y + l) == 2 || this.getValueAt(x, y + l) == 3)
 				{
-					num3--;
+					y--;
 				}
 				if (bs.getAndRemoveBits(1) == 0)
 				{
-					this.setBit(num4, num3 + l, 0);
+					this.setBit(x, y + l, ValueWhite);
 				}
 				else
 				{
-					this.setBit(num4, num3 + l, 1);
+					this.setBit(x, y + l, ValueBlack);
 				}
 			}
 		}
@@ -268,121 +267,121 @@ namespace App.Flags
 		/// </summary>
 		public void placeDominos(BitBuffer bs, bool compact)
 		{
-			int num = 6;
+			int n = 6;
 			if (compact)
 			{
-				num = 4;
+				n = 4;
 			}
-			int num2 = -num - 3;
-			int num3 = -num - 1;
-			while (num2 >= this.minY)
+			int j = -n - 3;
+			int k = -n - 1;
+			while (j >= this.minY)
 			{
-				int num4 = num2;
-				int num5 = num2;
-				int num6 = num2 + 1;
-				int num7 = num3;
+				int l = j;
+				int y = j;
+				int y2 = j + 1;
+				int x = k;
 				// In full symbols, a strip that would land on a multiple of 16 is pushed one row
 				// further out so it stays off the reference grid.
-				if (num6 % 16 == 0)
+				if (y2 % 16 == 0)
 				{
-					num6--;
-					num5--;
-					num4--;
+					y2--;
+					y--;
+					l--;
 				}
-				if (num5 % 16 == 0)
+				if (y % 16 == 0)
 				{
-					num5--;
-					num4--;
+					y--;
+					l--;
 				}
-				int num8 = System.Math.Abs(num3) + 2;
-				if ((num7 - 1) % 16 == 0 || (num7 - 2) % 16 == 0)
+				int xEnd = System.Math.Abs(k) + 2;
+				if ((x - 1) % 16 == 0 || (x - 2) % 16 == 0)
 				{
-					num8++;
+					xEnd++;
 				}
-				while (num7 <= num8)
+				while (x <= xEnd)
 				{
 					// Compact symbols have no reference grid, so the %16 test must not skip any of
 					// their cells.
-					if (num7 % 16 != 0 || compact)
+					if (x % 16 != 0 || compact)
 					{
-						this.setBit(num7, num6, bs.getAndRemoveBitsFILO(1));
-						this.setBit(num7, num5, bs.getAndRemoveBitsFILO(1));
+						this.setBit(x, y2, bs.getAndRemoveBitsFILO(1));
+						this.setBit(x, y, bs.getAndRemoveBitsFILO(1));
 					}
-					num7++;
+					x++;
 				}
-				int num9 = System.Math.Abs(num5);
-				num5 = num6 + 1;
-				num7 = System.Math.Abs(num3) + 2;
-				int num10 = System.Math.Abs(num3) + 1;
-				if (num10 % 16 == 0)
+				int i = System.Math.Abs(y);
+				y = y2 + 1;
+				x = System.Math.Abs(k) + 2;
+				int l2 = System.Math.Abs(k) + 1;
+				if (l2 % 16 == 0)
 				{
-					num10++;
-					num7++;
+					l2++;
+					x++;
 				}
-				if (num7 % 16 == 0)
+				if (x % 16 == 0)
 				{
-					num7++;
+					x++;
 				}
-				while (num5 <= num9)
+				while (y <= i)
 				{
-					if (num5 % 16 != 0 || compact)
+					if (y % 16 != 0 || compact)
 					{
-						this.setBit(num10, num5, bs.getAndRemoveBitsFILO(1));
-						this.setBit(num7, num5, bs.getAndRemoveBitsFILO(1));
+						this.setBit(l2, y, bs.getAndRemoveBitsFILO(1));
+						this.setBit(x, y, bs.getAndRemoveBitsFILO(1));
 					}
-					num5++;
+					y++;
 				}
-				num5 = System.Math.Abs(num2);
-				num6 = System.Math.Abs(num2 + 1);
-				num7 = num10 - 1;
-				if (num6 % 16 == 0)
+				y = System.Math.Abs(j);
+				y2 = System.Math.Abs(j + 1);
+				x = l2 - 1;
+				if (y2 % 16 == 0)
 				{
-					num6++;
-					num5++;
-					// Moving num2 here keeps the next strip aligned after a grid row has been
+					y2++;
+					y++;
+					// Moving j here keeps the next strip aligned after a grid row has been
 					// stepped over.
-					num2--;
+					j--;
 				}
-				if (num5 % 16 == 0)
+				if (y % 16 == 0)
 				{
-					num5++;
-					num2--;
+					y++;
+					j--;
 				}
-				while (num7 >= -1 * num8)
+				while (x >= -1 * xEnd)
 				{
-					if (num7 % 16 != 0 || compact)
+					if (x % 16 != 0 || compact)
 					{
-						this.setBit(num7, num6, bs.getAndRemoveBitsFILO(1));
-						this.setBit(num7, num5, bs.getAndRemoveBitsFILO(1));
+						this.setBit(x, y2, bs.getAndRemoveBitsFILO(1));
+						this.setBit(x, y, bs.getAndRemoveBitsFILO(1));
 					}
-					num7--;
+					x--;
 				}
-				num5 = num6 - 1;
-				num7 = num3 - 2;
-				num10 = num3 - 1;
-				if (num10 % 16 == 0)
+				y = y2 - 1;
+				x = k - 2;
+				l2 = k - 1;
+				if (l2 % 16 == 0)
 				{
-					num10--;
-					num7--;
-					num3--;
+					l2--;
+					x--;
+					k--;
 				}
-				if (num7 % 16 == 0)
+				if (x % 16 == 0)
 				{
-					num7--;
-					num3--;
+					x--;
+					k--;
 				}
-				while (num5 >= num4)
+				while (y >= l)
 				{
-					if (num5 % 16 != 0 || compact)
+					if (y % 16 != 0 || compact)
 					{
-						this.setBit(num10, num5, bs.getAndRemoveBitsFILO(1));
-						this.setBit(num7, num5, bs.getAndRemoveBitsFILO(1));
+						this.setBit(l2, y, bs.getAndRemoveBitsFILO(1));
+						this.setBit(x, y, bs.getAndRemoveBitsFILO(1));
 					}
-					num5--;
+					y--;
 				}
 				// Each pass uses two rings, so both the row and the column start move out by 2.
-				num2 -= 2;
-				num3 -= 2;
+				j -= 2;
+				k -= 2;
 			}
 		}
 
