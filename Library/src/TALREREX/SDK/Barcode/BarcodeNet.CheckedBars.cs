@@ -26,7 +26,7 @@ namespace TALREREX.SDK.Barcode
             char[] chars = this.inputData.ToCharArray();
             for (int position = 0; position < 2; position++)
             {
-                str = "" + (object)chars[position];
+                str = "" + chars[position];
                 // Bit 1 of parities belongs to the first digit and bit 0 to the second; a set bit
                 // takes the even-parity table.
                 if ((parities >> (1 - position) & 1) == 1)
@@ -55,26 +55,26 @@ namespace TALREREX.SDK.Barcode
         /// </summary>
         private  void DrawChecksummedBars()
         {
-            bool flag = true;
-            int num1 = 0;
-            int num2 = 0;
+            bool oddPosition = true;
+            int oddSum = 0;
+            int evenSum = 0;
             string str;
             char[] chars = this.inputData.ToCharArray();
-            // Walks from the rightmost digit, so num1 holds the digits in odd positions counted
-            // from the right and num2 holds those in even positions.
+            // Walks from the rightmost digit, so oddSum holds the digits in odd positions counted
+            // from the right and evenSum holds those in even positions.
             for (int position = this.inputData.Length - 1; position >= 0; --position)
             {
-                str = "" + (object)chars[position];
+                str = "" + chars[position];
                 int int16 = (int)System.Convert.ToInt16(str);
-                if (flag)
-                    num1 += int16;
+                if (oddPosition)
+                    oddSum += int16;
                 else
-                    num2 += int16;
-                flag = !flag;
+                    evenSum += int16;
+                oddPosition = !oddPosition;
             }
-            // Weights 3 and 9, mod 10. For "52495": num1 = 5+4+5 = 14, num2 = 9+2 = 11, and (42 +
+            // Weights 3 and 9, mod 10. For "52495": oddSum = 5+4+5 = 14, evenSum = 9+2 = 11, and (42 +
             // 99) % 10 = 1, which selects AddOnParityPatterns[1].
-            int length1 = (num1 * 3 + num2 * 9) % 10;
+            int length1 = (oddSum * 3 + evenSum * 9) % 10;
             string str1 = BarcodeTables.AddOnParityPatterns[length1];
             this.cursorX = (int)(this.cursorX + (double)((float)(this.DpiX * this.unitScale) / 2.54));
             this.currentX = this.cursorX;
@@ -82,7 +82,7 @@ namespace TALREREX.SDK.Barcode
             char[] parity = str1.ToCharArray();
             for (int position = 0; position < 5; position++)
             {
-                str = "" + (object)chars[position];
+                str = "" + chars[position];
                 // 69 is 'E' in the parity pattern; that character picks the even-parity encoding
                 // for this digit.
                 if ((int)parity[position] == 69)
@@ -109,112 +109,112 @@ namespace TALREREX.SDK.Barcode
         /// </summary>
         private  int FindTableIndex(int table, string key)
         {
-            int num = 0;
+            int index = 0;
             switch (table)
             {
                 case 0:
-                    for (num = 0; num < 20; ++num)
+                    for (index = 0; index < 20; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.CodabarTable[num, 0]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.CodabarTable[index, 0]) == 0)
+                            return index;
                     }
                     break;
                 case 1:
-                    for (num = 0; num < 11; ++num)
+                    for (index = 0; index < 11; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.Code11Table[num, 0]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.Code11Table[index, 0]) == 0)
+                            return index;
                     }
                     break;
                 case 2:
-                    for (num = 0; num < 128; ++num)
+                    for (index = 0; index < 128; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.AsciiTableA[num]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.AsciiTableA[index]) == 0)
+                            return index;
                     }
                     break;
                 case 6:
-                    for (num = 0; num < 44; ++num)
+                    for (index = 0; index < 44; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.Code39Table[num, 0]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.Code39Table[index, 0]) == 0)
+                            return index;
                     }
                     break;
                 case 8:
-                    for (num = 0; num < 48; ++num)
+                    for (index = 0; index < 48; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.Code93Table[num, 0]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.Code93Table[index, 0]) == 0)
+                            return index;
                     }
                     break;
                 case 40:
-                    for (num = 0; num < 10; ++num)
+                    for (index = 0; index < 10; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.EanTableA[num, 0]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.EanTableA[index, 0]) == 0)
+                            return index;
                     }
                     break;
                 case 41:
-                    for (num = 0; num < 10; ++num)
+                    for (index = 0; index < 10; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.EanTableB[num, 0]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.EanTableB[index, 0]) == 0)
+                            return index;
                     }
                     break;
                 case 42:
-                    for (num = 0; num < 10; ++num)
+                    for (index = 0; index < 10; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.EanTableC[num, 0]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.EanTableC[index, 0]) == 0)
+                            return index;
                     }
                     break;
                 case 43:
-                    for (num = 0; num < 10; ++num)
+                    for (index = 0; index < 10; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.EanTableE[num, 0]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.EanTableE[index, 0]) == 0)
+                            return index;
                     }
                     break;
                 case 44:
-                    for (num = 0; num < 10; ++num)
+                    for (index = 0; index < 10; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.EanTableF[num, 0]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.EanTableF[index, 0]) == 0)
+                            return index;
                     }
                     break;
                 case 45:
-                    for (num = 0; num < 10; ++num)
+                    for (index = 0; index < 10; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.EvenParityTable[num, 0]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.EvenParityTable[index, 0]) == 0)
+                            return index;
                     }
                     break;
                 case 46:
-                    for (num = 0; num < 10; ++num)
+                    for (index = 0; index < 10; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.OddParityTable[num, 0]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.OddParityTable[index, 0]) == 0)
+                            return index;
                     }
                     break;
                 case 47:
-                    for (num = 0; num < 10; ++num)
+                    for (index = 0; index < 10; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.EanTableG[num, 0]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.EanTableG[index, 0]) == 0)
+                            return index;
                     }
                     break;
                 case 5:
-                    for (num = 0; num < 128; ++num)
+                    for (index = 0; index < 128; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.AsciiTableB[num]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.AsciiTableB[index]) == 0)
+                            return index;
                     }
                     break;
                 case 17:
-                    for (num = 0; num < 10; ++num)
+                    for (index = 0; index < 10; ++index)
                     {
-                        if (key.CompareTo(BarcodeTables.EanTableD[num, 0]) == 0)
-                            return num;
+                        if (key.CompareTo(BarcodeTables.EanTableD[index, 0]) == 0)
+                            return index;
                     }
                     break;
             }
@@ -229,24 +229,24 @@ namespace TALREREX.SDK.Barcode
         /// </summary>
         private  char ComputeCheckDigit(string digits)
         {
-            bool flag = true;
-            int num1 = 0;
-            int num2 = 0;
+            bool oddPosition = true;
+            int oddSum = 0;
+            int evenSum = 0;
             char[] chars = digits.ToCharArray();
             for (int position = digits.Length - 1; position >= 0; --position)
             {
                 char ch = chars[position];
-                if (flag)
-                    num1 += (int)ch - 48;
+                if (oddPosition)
+                    oddSum += (int)ch - 48;
                 else
-                    num2 += (int)ch - 48;
-                flag = !flag;
+                    evenSum += (int)ch - 48;
+                oddPosition = !oddPosition;
             }
-            int num4 = num1 * 3 + num2;
-            int num5 = num4 % 10;
-            if (num5 != 0)
-                num5 = 10 - num5;
-            return (char)(num5 + 48);
+            int weightedSum = oddSum * 3 + evenSum;
+            int checkDigit = weightedSum % 10;
+            if (checkDigit != 0)
+                checkDigit = 10 - checkDigit;
+            return (char)(checkDigit + 48);
         }
 
         /// <summary>
@@ -256,7 +256,7 @@ namespace TALREREX.SDK.Barcode
         /// </summary>
         private  void DrawTextWithChecks()
         {
-            string index1 = "" + (object)this.firstKeyChar;
+            string index1 = "" + this.firstKeyChar;
             int index2 = this.FindTableIndex(0, index1);
             index1 = "" + BarcodeTables.CodabarTable[index2, 1] + StringTable.ReadString(26460);
             this.AddBars(StringTable.ReadString(25677), index1, 0, -this.margin);
@@ -264,7 +264,7 @@ namespace TALREREX.SDK.Barcode
             // The start character's index is part of the check sum, so every later sum builds on
             // it.
             int sum = index2;
-            index1 = "" + (object)this.secondKeyChar;
+            index1 = "" + this.secondKeyChar;
             sum += this.FindTableIndex(0, index1);
             // dataLength is read before any check character is appended to Data, so that appended
             // character is not drawn again as data.
@@ -272,12 +272,12 @@ namespace TALREREX.SDK.Barcode
             char[] chars = this.Data.ToCharArray();
             for (int position = this.dataLength - 1; position >= 0; --position)
             {
-                index1 = "" + (object)chars[position];
+                index1 = "" + chars[position];
                 sum += this.FindTableIndex(0, index1);
             }
             for (int position = 0; position < this.dataLength; ++position)
             {
-                index1 = "" + (object)chars[position];
+                index1 = "" + chars[position];
                 int index3 = this.FindTableIndex(0, index1);
                 index1 = "" + BarcodeTables.CodabarTable[index3, 1] + StringTable.ReadString(26460);
                 this.AddBars(StringTable.ReadString(25677), index1, 0, -this.margin);
@@ -299,7 +299,7 @@ namespace TALREREX.SDK.Barcode
                 index1 = "" + BarcodeTables.CodabarTable[check, 1] + StringTable.ReadString(26460);
                 this.AddBars(StringTable.ReadString(25677), index1, 0, -this.margin);
             }
-            index1 = "" + (object)this.secondKeyChar;
+            index1 = "" + this.secondKeyChar;
             index2 = this.FindTableIndex(0, index1);
             this.AddBars(StringTable.ReadString(31034), BarcodeTables.CodabarTable[index2, 1], 0, -this.margin);
         }
@@ -312,25 +312,25 @@ namespace TALREREX.SDK.Barcode
         {
             string x = "";
             string index1 = "";
-            int num1 = 0;
+            int sum = 0;
             this.AddBars(StringTable.ReadString(31049), StringTable.ReadString(31062), 0, -this.margin);
-            int num2 = 1;
+            int weight = 1;
             this.dataLength = this.Data.Length;
             char[] charArray = this.Data.ToCharArray();
             for (int index2 = this.dataLength - 1; index2 >= 0; --index2)
             {
-                x = "" + (object)charArray[index2];
-                num1 += this.FindTableIndex(1, x) * num2;
+                x = "" + charArray[index2];
+                sum += this.FindTableIndex(1, x) * weight;
                 // Weight 11 is never used; it wraps back to 1.
-                if (++num2 == 11)
-                    num2 = 1;
+                if (++weight == 11)
+                    weight = 1;
             }
-            // num4 ranges from 0 to 10 and is used as the row number of the check character in
+            // checkRow ranges from 0 to 10 and is used as the row number of the check character in
             // Code11Table, which has 11 rows.
-            int num4 = num1 % 11;
+            int checkRow = sum % 11;
             for (int index2 = 0; index2 < this.dataLength; ++index2)
             {
-                x = "" + (object)charArray[index2];
+                x = "" + charArray[index2];
                 int index3 = this.FindTableIndex(1, x);
                 if (index2 >= 0)
                 {
@@ -340,10 +340,10 @@ namespace TALREREX.SDK.Barcode
             }
             if (this.PadPrefix)
             {
-                x = BarcodeTables.Code11Table[num4, 1] + StringTable.ReadString(26460);
+                x = BarcodeTables.Code11Table[checkRow, 1] + StringTable.ReadString(26460);
                 this.AddBars(StringTable.ReadString(31049), x, 0, -this.margin);
                 if (!this.Enabled && this.Pending)
-                    this.EncodedData = this.Data + BarcodeTables.Code11Table[num4, 0];
+                    this.EncodedData = this.Data + BarcodeTables.Code11Table[checkRow, 0];
             }
             this.AddBars(StringTable.ReadString(31049), StringTable.ReadString(31062), 0, -this.margin);
         }
@@ -355,9 +355,9 @@ namespace TALREREX.SDK.Barcode
         private  void EncodeCode128()
         {
             // A fixed capacity of 500 values; longer data overruns the array.
-            int[] numArray = new int[500];
+            int[] values = new int[500];
             int length = this.Data.Length;
-            int num = 0;
+            int checkSum = 0;
             char[] chars = this.Data.ToCharArray();
             switch (this.BarcodeType)
             {
@@ -368,13 +368,13 @@ namespace TALREREX.SDK.Barcode
                         {
                             // Printable characters from space to '_' map to values 0 to 63, and
                             // control characters 0 to 31 map to 64 to 95.
-                            numArray[index] = chars[index] - 32;
+                            values[index] = chars[index] - 32;
                         }
                         else
                         {
                             if (chars[index] >= '\0' && chars[index] <= '\x001F')
                             {
-                                numArray[index] = chars[index] + 64;
+                                values[index] = chars[index] + 64;
                             }
                             else
                             {
@@ -386,14 +386,14 @@ namespace TALREREX.SDK.Barcode
                     this.AddBars(StringTable.ReadString(31049), StringTable.ReadString(30797), 0, -this.margin);
                     // The start value seeds the checksum with weight 1: 103, 104 or 105 for the
                     // three sets.
-                    num = 103;
+                    checkSum = 103;
                     break;
                 case 4:
                     for (int index = 0; index <= length - 1; ++index)
                     {
                         if (chars[index] >= ' ' && chars[index] <= '\x007F')
                         {
-                            numArray[index] = chars[index] - 32;
+                            values[index] = chars[index] - 32;
                         }
                         else
                         {
@@ -402,7 +402,7 @@ namespace TALREREX.SDK.Barcode
                         }
                     }
                     this.AddBars(StringTable.ReadString(31049), StringTable.ReadString(30810), 0, -this.margin);
-                    num = 104;
+                    checkSum = 104;
                     break;
                 case 5:
                     int index1 = 0;
@@ -413,10 +413,10 @@ namespace TALREREX.SDK.Barcode
                         // minus 32, so it takes two slots.
                         if (index1 + 1 > length - 1)
                         {
-                            numArray[index2++] = 100;
+                            values[index2++] = 100;
                             if (chars[index1] >= ' ' && chars[index1] <= '\x007F')
                             {
-                                numArray[index2++] = chars[index1] - 32;
+                                values[index2++] = chars[index1] - 32;
                                 ++index1;
                                 continue;
                             }
@@ -429,26 +429,26 @@ namespace TALREREX.SDK.Barcode
                             return;
                         }
                         // Each digit pair becomes one value from 0 to 99; "42" gives 42.
-                        numArray[index2++] = ((int)chars[index1] - 48) * 10 + ((int)chars[index1 + 1] - 48);
+                        values[index2++] = ((int)chars[index1] - 48) * 10 + ((int)chars[index1 + 1] - 48);
                         index1 += 2;
                     }
                     // After pairing, the number of values differs from the character count, so the
                     // drawing loop uses index2.
                     length = index2;
                     this.AddBars(StringTable.ReadString(31049), StringTable.ReadString(30823), 0, -this.margin);
-                    num = 105;
+                    checkSum = 105;
                     break;
             }
-            int num1 = 1;
+            int weight = 1;
             for (int index = 0; index <= length - 1; ++index)
             {
-                this.AddBars(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[numArray[index]], 0, -this.margin);
-                num += num1 * numArray[index];
-                ++num1;
+                this.AddBars(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[values[index]], 0, -this.margin);
+                checkSum += weight * values[index];
+                ++weight;
             }
             // Checksum = (start + sum of i * value_i for i from 1) % 103. Start 104 with data "AB"
             // (values 33 and 34) gives 104 + 33 + 68 = 205, and 205 % 103 = 102.
-            int index3 = num % 103;
+            int index3 = checkSum % 103;
             this.AddBars(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[index3], 0, -this.margin);
             this.AddBars(StringTable.ReadString(31034), StringTable.ReadString(30836), 0, -this.margin);
         }

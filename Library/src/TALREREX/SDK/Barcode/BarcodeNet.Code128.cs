@@ -7,7 +7,7 @@ namespace TALREREX.SDK.Barcode
         {
             // codeSet holds the ASCII code of the current Code 128 set letter ('A' = 65, 'B' = 66,
             // 'C' = 67), so it can be passed to MapCharacter as a char.
-            int codeSet = 67, checkSum = 105, findStart = 0, weight = 1, iTemp = 0;
+            int codeSet = 67, checkSum = 105, findStart = 0, weight = 1, symbolValue = 0;
             bool isTableC = true;
             int iLen = Data.Length;
             CleanedChars = Data.ToCharArray();
@@ -39,11 +39,11 @@ namespace TALREREX.SDK.Barcode
                     if (findStart < iLen - 1 && CleanedChars[findStart] >= 48 && CleanedChars[findStart] <= 57
                         && CleanedChars[findStart + 1] >= 48 && CleanedChars[findStart + 1] <= 57)
                     {
-                        iTemp = (CleanedChars[findStart] - 48) * 10 + (CleanedChars[findStart + 1] - 48);
-                        if (iTemp >= 0)
+                        symbolValue = (CleanedChars[findStart] - 48) * 10 + (CleanedChars[findStart + 1] - 48);
+                        if (symbolValue >= 0)
                         {
-                            section1(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[iTemp], 0, -margin);
-                            checkSum += iTemp * weight;
+                            section1(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[symbolValue], 0, -margin);
+                            checkSum += symbolValue * weight;
                             weight++;
                         }
                         findStart++;
@@ -65,16 +65,16 @@ namespace TALREREX.SDK.Barcode
                                 if (FindNextPrintable(findStart + 1) < FindNextLowercase(findStart + 1)) codeSet = 65;
                             }
 
-                            iTemp = 100;
+                            symbolValue = 100;
                             if (codeSet == 65)
-                                iTemp = 101;
+                                symbolValue = 101;
 
-                            checkSum += (iTemp * weight);
+                            checkSum += (symbolValue * weight);
                             weight++;
-                            section1(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[iTemp], 0, -margin);
-                            iTemp = CleanedChars[findStart] - 48 + 16;
-                            section1(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[iTemp], 0, -margin);
-                            checkSum += (iTemp * weight);
+                            section1(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[symbolValue], 0, -margin);
+                            symbolValue = CleanedChars[findStart] - 48 + 16;
+                            section1(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[symbolValue], 0, -margin);
+                            checkSum += (symbolValue * weight);
                             weight++;
                             isTableC = true;
                         }
@@ -112,37 +112,37 @@ namespace TALREREX.SDK.Barcode
                 }
                 else
                 {
-                    iTemp = MapCharacter(CleanedChars[findStart], (char)codeSet);
+                    symbolValue = MapCharacter(CleanedChars[findStart], (char)codeSet);
                     // A character missing from set A but present in B gets either a
                     // single-character shift (98) or a full switch to B (100), depending on which
                     // comes first: lowercase or printable.
-                    if (codeSet == 65 && iTemp == -1)
+                    if (codeSet == 65 && symbolValue == -1)
                     {
                         if (MapCharacter(CleanedChars[findStart], 'B') >= 0)
                         {
-                            if (FindNextPrintable(findStart) < FindNextLowercase(findStart)) iTemp = 98; else { iTemp = 100; codeSet = 66; }
-                            section1(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[iTemp], 0, -margin);
-                            checkSum += (iTemp * weight);
+                            if (FindNextPrintable(findStart) < FindNextLowercase(findStart)) symbolValue = 98; else { symbolValue = 100; codeSet = 66; }
+                            section1(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[symbolValue], 0, -margin);
+                            checkSum += (symbolValue * weight);
                             weight++;
                         }
                     }
                     // This mirrors the case above for a set B character that only set A can
                     // encode, with the comparison reversed.
-                    if (codeSet == 66 && iTemp == -1 && MapCharacter(CleanedChars[findStart], 'A') >= 0)
+                    if (codeSet == 66 && symbolValue == -1 && MapCharacter(CleanedChars[findStart], 'A') >= 0)
                     {
-                        if (FindNextPrintable(findStart) > FindNextLowercase(findStart)) iTemp = 98; else { iTemp = 101; codeSet = 65; }
-                        section1(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[iTemp], 0, -margin);
-                        checkSum += (iTemp * weight);
+                        if (FindNextPrintable(findStart) > FindNextLowercase(findStart)) symbolValue = 98; else { symbolValue = 101; codeSet = 65; }
+                        section1(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[symbolValue], 0, -margin);
+                        checkSum += (symbolValue * weight);
                         weight++;
                     }
                     // The value is looked up again because codeSet may have changed above, and after
                     // a shift (98) this one character is taken from the other set. Characters that
                     // map to -1 in the final set are skipped and do not count toward the checksum.
-                    iTemp = MapCharacter(CleanedChars[findStart], iTemp == 98 ? (codeSet == 65 ? 'B' : 'A') : (char)codeSet);
-                    if (iTemp >= 0)
+                    symbolValue = MapCharacter(CleanedChars[findStart], symbolValue == 98 ? (codeSet == 65 ? 'B' : 'A') : (char)codeSet);
+                    if (symbolValue >= 0)
                     {
-                        section1(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[iTemp], 0, -margin);
-                        checkSum += (iTemp * weight);
+                        section1(StringTable.ReadString(31049), BarcodeTables.Code128Patterns[symbolValue], 0, -margin);
+                        checkSum += (symbolValue * weight);
                         weight++;
                     }
                 }
@@ -158,7 +158,7 @@ namespace TALREREX.SDK.Barcode
         void PrepareInput()
         {
             string charText;
-            int iTemp = 0;
+            int symbolValue = 0;
             int iChecksum = 0;
             char[] m_acData = Data.ToCharArray();
             int iStrLen = Data.Length;
@@ -183,21 +183,21 @@ namespace TALREREX.SDK.Barcode
 
             // Code 39 starts and ends with the same start/stop character, and each character is
             // followed by a one-module gap.
-            iTemp = FindTableIndex(6, StringTable.ReadString(1556));
-            section1(StringTable.ReadString(25694), BarcodeTables.Code39Table[iTemp, 1], 0, -margin);
+            symbolValue = FindTableIndex(6, StringTable.ReadString(1556));
+            section1(StringTable.ReadString(25694), BarcodeTables.Code39Table[symbolValue, 1], 0, -margin);
 
             cursorX += moduleWidth;
             char[] tmpString = Data.ToCharArray();
             for (int iI = 0; iI < Data.Length; iI++)
             {
                 charText = "" + tmpString[iI];
-                iTemp = FindTableIndex(6, charText);
+                symbolValue = FindTableIndex(6, charText);
                 // Characters not found in the table are dropped. They add nothing to the checksum
                 // and take no width.
-                if (iTemp > -1)
+                if (symbolValue > -1)
                 {
-                    iChecksum += iTemp;
-                    section1(StringTable.ReadString(25694), BarcodeTables.Code39Table[iTemp, 1], 0, -margin);
+                    iChecksum += symbolValue;
+                    section1(StringTable.ReadString(25694), BarcodeTables.Code39Table[symbolValue, 1], 0, -margin);
                     cursorX += moduleWidth;
                 }
             }
@@ -207,18 +207,18 @@ namespace TALREREX.SDK.Barcode
             // is appended to the readable text only when Pending is set and Enabled is not.
             if (PadPrefix)//CheckSum
             {
-                iTemp = iChecksum % 43;
-                section1(StringTable.ReadString(25694), BarcodeTables.Code39Table[iTemp, 1], 0, -margin);
+                symbolValue = iChecksum % 43;
+                section1(StringTable.ReadString(25694), BarcodeTables.Code39Table[symbolValue, 1], 0, -margin);
                 cursorX += moduleWidth;
 
                 if (!Enabled && Pending)
                 {
-                    if (BarcodeType == 6) EncodedData += BarcodeTables.Code39Table[iTemp, 0];
+                    if (BarcodeType == 6) EncodedData += BarcodeTables.Code39Table[symbolValue, 0];
                 }
             }
             //Stop
-            iTemp = FindTableIndex(6, StringTable.ReadString(1556));
-            section1(StringTable.ReadString(25694), BarcodeTables.Code39Table[iTemp, 1], 0, -margin);
+            symbolValue = FindTableIndex(6, StringTable.ReadString(1556));
+            section1(StringTable.ReadString(25694), BarcodeTables.Code39Table[symbolValue, 1], 0, -margin);
         }
         void BuildPartitionedCode()
         {

@@ -331,8 +331,8 @@ namespace TALREREX.SDK.Barcode
 		/// </summary>
 		private void AddScaledWidth()
 		{
-			int num = LineSpacing;
-			if (IsExtended && (num == 1 || num == 2))
+			int spacing = LineSpacing;
+			if (IsExtended && (spacing == 1 || spacing == 2))
 			{
 				cursorX += barCount * moduleWidth;
 			}
@@ -340,8 +340,8 @@ namespace TALREREX.SDK.Barcode
 
 		private void SubtractScaledWidth()
 		{
-			int num = LineSpacing;
-			if (IsExtended == true && (num == 1 || num == 2))
+			int spacing = LineSpacing;
+			if (IsExtended == true && (spacing == 1 || spacing == 2))
 			{
 				cursorX -= barCount * moduleWidth;
 			}
@@ -395,15 +395,15 @@ namespace TALREREX.SDK.Barcode
 		/// </summary>
 		private bool IsDigitString(string value, int length)
 		{
-			char[] array = value.ToCharArray();
-			int num = value.Length;
-			if (num != length && length > 0)
+			char[] chars = value.ToCharArray();
+			int valueLength = value.Length;
+			if (valueLength != length && length > 0)
 			{
 				return false;
 			}
-			for (int num2 = length - 1; num2 >= 0; num2--)
+			for (int position = length - 1; position >= 0; position--)
 			{
-				char c = array[num2];
+				char c = chars[position];
 				if (c < '0' || c > '9')
 				{
 					return false;
@@ -432,14 +432,14 @@ namespace TALREREX.SDK.Barcode
 		private void FilterSymbolChars(ref string value)
 		{
 			TruncateToLimit(ref value);
-			int num = value.Length;
+			int valueLength = value.Length;
 			string text = "";
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < valueLength; i++)
 			{
-				string text2 = value.Substring(i, 1);
-				if (FindTableIndex(6, text2) >= 0)
+				string character = value.Substring(i, 1);
+				if (FindTableIndex(6, character) >= 0)
 				{
-					text += text2;
+					text += character;
 				}
 			}
 			value = text;
@@ -448,16 +448,16 @@ namespace TALREREX.SDK.Barcode
 		private void KeepDigitsOnly(ref string value)
 		{
 			TruncateToLimit(ref value);
-			int num = value.Length;
+			int valueLength = value.Length;
 			string text = "";
-			char[] array = value.ToCharArray();
-			for (int i = 0; i < num; i++)
+			char[] chars = value.ToCharArray();
+			for (int i = 0; i < valueLength; i++)
 			{
-				char c = array[i];
-				string text2 = value.Substring(i, 1);
+				char c = chars[i];
+				string character = value.Substring(i, 1);
 				if (c >= '0' && c <= '9')
 				{
-					text += text2;
+					text += character;
 				}
 			}
 			value = text;
@@ -469,16 +469,16 @@ namespace TALREREX.SDK.Barcode
 		private void KeepAlphanumericUpper(ref string value)
 		{
 			TruncateToLimit(ref value);
-			int num = value.Length;
+			int valueLength = value.Length;
 			string text = "";
-			char[] array = value.ToCharArray();
-			for (int i = 0; i < num; i++)
+			char[] chars = value.ToCharArray();
+			for (int i = 0; i < valueLength; i++)
 			{
-				char c = array[i];
-				string text2 = value.Substring(i, 1);
+				char c = chars[i];
+				string character = value.Substring(i, 1);
 				if ((c >= '0' && c <= '9') || (c >= 'A' && c <= 'Z'))
 				{
-					text += text2;
+					text += character;
 				}
 			}
 			value = text;
@@ -516,16 +516,16 @@ namespace TALREREX.SDK.Barcode
 		/// </summary>
 		private void KeepStartStopChars(ref string value)
 		{
-			int num = value.Length;
+			int valueLength = value.Length;
 			string text = "";
-			char[] array = value.ToCharArray();
-			for (int i = 0; i < num; i++)
+			char[] chars = value.ToCharArray();
+			for (int i = 0; i < valueLength; i++)
 			{
-				char c = array[i];
-				string text2 = value.Substring(i, 1);
+				char c = chars[i];
+				string character = value.Substring(i, 1);
 				if (c == 'D' || c == 'A' || c == 'F' || c == 'T')
 				{
-					text += text2;
+					text += character;
 				}
 			}
 			value = text;
@@ -538,16 +538,16 @@ namespace TALREREX.SDK.Barcode
 		private void KeepAsciiChars(ref string value)
 		{
 			TruncateToLimit(ref value);
-			int num = value.Length;
+			int valueLength = value.Length;
 			string text = "";
-			char[] array = value.ToCharArray();
-			for (int i = 0; i < num; i++)
+			char[] chars = value.ToCharArray();
+			for (int i = 0; i < valueLength; i++)
 			{
-				int b = array[i];
-				string text2 = value.Substring(i, 1);
+				int b = chars[i];
+				string character = value.Substring(i, 1);
 				if (b >= 0 && b <= 127)
 				{
-					text += text2;
+					text += character;
 				}
 			}
 			value = text;
