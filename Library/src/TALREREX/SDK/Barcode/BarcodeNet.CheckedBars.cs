@@ -65,21 +65,21 @@ namespace TALREREX.SDK.Barcode
             for (int position = this.inputData.Length - 1; position >= 0; --position)
             {
                 str = "" + chars[position];
-                int int16 = (int)System.Convert.ToInt16(str);
+                int digit = System.Convert.ToInt16(str);
                 if (oddPosition)
-                    oddSum += int16;
+                    oddSum += digit;
                 else
-                    evenSum += int16;
+                    evenSum += digit;
                 oddPosition = !oddPosition;
             }
             // Weights 3 and 9, mod 10. For "52495": oddSum = 5+4+5 = 14, evenSum = 9+2 = 11, and (42 +
             // 99) % 10 = 1, which selects AddOnParityPatterns[1].
-            int length1 = (oddSum * 3 + evenSum * 9) % 10;
-            string str1 = BarcodeTables.AddOnParityPatterns[length1];
+            int parityIndex = (oddSum * 3 + evenSum * 9) % 10;
+            string parityPattern = BarcodeTables.AddOnParityPatterns[parityIndex];
             this.cursorX = (int)(this.cursorX + (double)((float)(this.DpiX * this.unitScale) / 2.54));
             this.currentX = this.cursorX;
             this.AddBars(StringTable.ReadString(31013), StringTable.ReadString(3540), this.TextFont.Height, this.TextFont.Height / 2 - this.margin);
-            char[] parity = str1.ToCharArray();
+            char[] parity = parityPattern.ToCharArray();
             for (int position = 0; position < 5; position++)
             {
                 str = "" + chars[position];
