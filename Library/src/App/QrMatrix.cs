@@ -102,27 +102,27 @@ namespace App
 		}
 
 		/// <summary>
-		/// Draws concentric square rings around the centre, spanning -num..num (13x13 when full,
+		/// Draws concentric square rings around the centre, spanning -n..n (13x13 when full,
 		/// 9x9 when compact). A cell's ring is its Chebyshev distance from the centre. Even
 		/// distances, including the centre, get 1 and odd distances get 0.
 		/// </summary>
 		public void addFinder()
 		{
-			int num = 6;
+			int n = 6;
 			if (isCompact)
 			{
-				num = 4;
+				n = 4;
 			}
-			for (int i = -1 * num; i <= num; i++)
+			for (int i = -1 * n; i <= n; i++)
 			{
-				for (int j = -1 * num; j <= num; j++)
+				for (int j = -1 * n; j <= n; j++)
 				{
-					int num2 = Math.Abs(i);
-					if (Math.Abs(j) > num2)
+					int distance = Math.Abs(i);
+					if (Math.Abs(j) > distance)
 					{
-						num2 = Math.Abs(j);
+						distance = Math.Abs(j);
 					}
-					if ((num2 + 1) % 2 != 0)
+					if ((distance + 1) % 2 != 0)
 					{
 						setBit(i, j, 1);
 					}
@@ -135,28 +135,28 @@ namespace App
 		}
 
 		/// <summary>
-		/// Marks cells just outside the finder, at distance num+1, near its corners. These fixed
+		/// Marks cells just outside the finder, at distance size+1, near its corners. These fixed
 		/// 0/1 patterns let a reader tell the symbol's rotation.
 		/// </summary>
 		public void addOrientationBits()
 		{
-			int num = 6;
+			int size = 6;
 			if (isCompact)
 			{
-				num = 4;
+				size = 4;
 			}
-			setBit(-1 * num - 1, num, 0);
-			setBit(-1 * num - 1, num + 1, 0);
-			setBit(-1 * num, num + 1, 0);
-			setBit(num + 1, num + 1, 0);
-			setBit(num + 1, num, 1);
-			setBit(num, num + 1, 0);
-			setBit(num + 1, -1 * num, 1);
-			setBit(num + 1, -1 * num - 1, 1);
-			setBit(num, -1 * num - 1, 0);
-			setBit(-1 * num, -1 * num - 1, 1);
-			setBit(-1 * num - 1, -1 * num - 1, 1);
-			setBit(-1 * num - 1, -1 * num, 1);
+			setBit(-1 * size - 1, size, 0);
+			setBit(-1 * size - 1, size + 1, 0);
+			setBit(-1 * size, size + 1, 0);
+			setBit(size + 1, size + 1, 0);
+			setBit(size + 1, size, 1);
+			setBit(size, size + 1, 0);
+			setBit(size + 1, -1 * size, 1);
+			setBit(size + 1, -1 * size - 1, 1);
+			setBit(size, -1 * size - 1, 0);
+			setBit(-1 * size, -1 * size - 1, 1);
+			setBit(-1 * size - 1, -1 * size - 1, 1);
+			setBit(-1 * size - 1, -1 * size, 1);
 		}
 
 		/// <summary>
@@ -194,15 +194,15 @@ namespace App
 		/// </summary>
 		public void placeModeMessage(BitBuffer bs, bool compact)
 		{
-			int num = 6;
-			int num2 = bs.getLength() / 4;
+			int n = 6;
+			int count = bs.getLength() / 4;
 			if (compact)
 			{
-				num = 4;
+				n = 4;
 			}
-			int i = -num - 1;
-			int k = -num + 1;
-			for (int j = 0; j < num2; j++)
+			int i = -n - 1;
+			int k = -n + 1;
+			for (int j = 0; j < count; j++)
 			{
 				if (getValueAt(k + j, i) == 2 || getValueAt(k + j, i) == 3)
 				{
@@ -217,9 +217,9 @@ namespace App
 					setBit(k + j, i, 1);
 				}
 			}
-			i = -num + 1;
-			k = num + 1;
-			for (int j = 0; j < num2; j++)
+			i = -n + 1;
+			k = n + 1;
+			for (int j = 0; j < count; j++)
 			{
 				if (getValueAt(k, i + j) == 2 || getValueAt(k, i + j) == 3)
 				{
@@ -234,15 +234,15 @@ namespace App
 					setBit(k, i + j, 1);
 				}
 			}
-			i = num + 1;
-			k = -num + 2;
+			i = n + 1;
+			k = -n + 2;
 			if (compact)
 			{
-				k = -num + 1;
+				k = -n + 1;
 			}
 			// The bottom and left sides run in reverse so the message continues around the ring in
 			// one rotational direction.
-			for (int j = num2 - 1; j >= 0; j--)
+			for (int j = count - 1; j >= 0; j--)
 			{
 				if (getValueAt(k + j, i) == 2 || getValueAt(k + j, i) == 3)
 				{
@@ -257,13 +257,13 @@ namespace App
 					setBit(k + j, i, 1);
 				}
 			}
-			i = -num + 2;
+			i = -n + 2;
 			if (compact)
 			{
-				i = -num + 1;
+				i = -n + 1;
 			}
-			k = -num - 1;
-			for (int j = num2 - 1; j >= 0; j--)
+			k = -n - 1;
+			for (int j = count - 1; j >= 0; j--)
 			{
 				if (getValueAt(k, i + j) == 2 || getValueAt(k, i + j) == 3)
 				{
@@ -289,13 +289,13 @@ namespace App
 		/// </summary>
 		public void placeDominos(BitBuffer bs, bool compact)
 		{
-			int num = 6;
+			int n = 6;
 			if (compact)
 			{
-				num = 4;
+				n = 4;
 			}
-			int row = -num - 3;
-			int col = -num - 1;
+			int row = -n - 3;
+			int col = -n - 1;
 			while (row >= minY)
 			{
 				int innerRow = row;

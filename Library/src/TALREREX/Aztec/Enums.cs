@@ -1,7 +1,3 @@
-using System.Windows.Forms;
-using System.Drawing.Imaging;
-
-
 namespace TALREREX.Aztec
 {
 	#region Enums

@@ -16,11 +16,11 @@ namespace App
 		/// </summary>
 		public void addBits(int valueI, int bits)
 		{
-			int num = bits - 1;
-			while (num >= 0)
+			int bit = bits - 1;
+			while (bit >= 0)
 			{
-				int num2 = (int)Math.Pow(2.0, (double)num);
-				if ((valueI & num2) == 0)
+				int mask = (int)Math.Pow(2.0, bit);
+				if ((valueI & mask) == 0)
 				{
 					this.bits += App.Flags.StringTable.ReadString(1);
 				}
@@ -28,7 +28,7 @@ namespace App
 				{
 					this.bits += App.Flags.StringTable.ReadString(93);
 				}
-				num--;
+				bit--;
 			}
 		}
 
@@ -95,13 +95,13 @@ namespace App
 		/// </summary>
 		public int BitsToInt()
 		{
-			char[] array = this.lastChunk.ToCharArray();
-			int num = 0;
+			char[] chars = this.lastChunk.ToCharArray();
+			int value = 0;
 			for (int i = 0; i < this.lastChunk.Length; i++)
 			{
-				num = 2 * num + array[i] - 48;
+				value = 2 * value + chars[i] - 48;
 			}
-			return num;
+			return value;
 		}
 
 		public void Init()

@@ -1,6 +1,6 @@
 namespace App
 {
-    internal partial class FlagSet : b
+    internal partial class FlagSet : EditorBase
     {
         /// <summary>
         /// Each flag is a distinct power of two, so any combination fits in one int.
